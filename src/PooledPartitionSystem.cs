@@ -1,0 +1,14 @@
+using UnityEngine;
+
+[RequireComponent(typeof(ParticleSystem))]
+public class PooledPartitionSystem: MonoBehaviour
+{
+	public bool isAvailable = true;
+
+	public new ParticleSystem ParticleSystem{ get; private set; }
+
+	private void Awake()
+	{
+		this.ParticleSystem = GetComponent<ParticleSystem>();
+	}
+}

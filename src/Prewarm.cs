@@ -1,0 +1,61 @@
+using System.Collections;
+using UnityEngine;
+
+public class Prewarm : MonoBehaviour 
+{
+    PooledPartitionSystem frontClouds;
+    PooledPartitionSystem backClouds;
+
+    private void Start()
+    {
+        StartCoroutine(Init(0.1f));
+    }
+
+    IEnumerator Init(float delay)
+    {
+        WaitForSeconds wait = new WaitForSeconds(delay);
+
+        PooledPartitionSystem[] frontClouds = ObtainParticleSystems(Game.Factory.WaterfallFrontCloudsPool, Game.Factory.WaterfallFrontCloudsPool.startCount);
+        PooledPartitionSystem[] backClouds = ObtainParticleSystems(Game.Factory.WaterfallBackCloudsPool, Game.Factory.WaterfallBackCloudsPool.startCount);
+
+        yield return wait;
+        PositionParticleSystems(frontClouds);
+        PositionParticleSystems(backClouds);
+
+        yield return wait;
+        ReturnParticleSystems(frontClouds);
+        ReturnParticleSystems(backClouds);
+
+        yield return wait;
+    }
+
+    PooledPartitionSystem[] ObtainParticleSystems(ParticleSystemPool pool, int count)
+    {
+        PooledPartitionSystem[] result = new PooledPartitionSystem[count];
+        for(int i=0; i<count; i++)
+        {
+            PooledPartitionSystem particleSystem = pool.Obtain();
+            particleSystem.transform.position = Vector3.zero;
+            particleSystem.gameObject.SetActive(true);
+            particleSystem.isAvailable = false;
+            result[i] = particleSystem;
+        }
+        return result;
+    }
+
+    void PositionParticleSystems(PooledPartitionSystem[] particleSystems)
+    {
+        for(int i=0; i<particleSystems.Length; i++)
+        {
+            particleSystems[i].transform.position = transform.position;
+        }
+    }
+
+    void ReturnParticleSystems(PooledPartitionSystem[] particleSystems)
+    {
+        for(int i=0; i<particleSystems.Length; i++)
+        {
+            particleSystems[i].isAvailable = true;
+        }
+    }
+}

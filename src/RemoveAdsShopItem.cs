@@ -1,0 +1,5 @@
+public class RemoveAdsShopItem : ShopItem {
+	
+	public RemoveAdsShopItem(float amount, string description, ShopInfo info) : base(amount, description, info) {
+	}
+}

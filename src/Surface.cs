@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Surface: MonoBehaviour
+{
+	public enum Type
+	{
+		Rock,
+		Ice
+	}
+}
