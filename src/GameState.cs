@@ -1,0 +1,11 @@
+/// <summary>
+/// Состояние игры
+/// </summary>
+public enum GameState {
+	Stopped,
+	Prepared,
+	Running,
+	Paused,
+	Killed,
+	Ended
+}

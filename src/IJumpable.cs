@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IJumpable
+{
+	void OnJumped(GameObject jumper, Vector2 jumpPosition, Vector2 jumpVelocity);
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// An image shown round its pivot
+/// </summary>
+[RequireComponent(typeof(Image))]
+public class PivotImage : MonoBehaviour
+{
+	public Sprite Sprite
+	{
+		get { return GetComponent<Image>().sprite; }
+		set { GetComponent<Image>().sprite = value; }
+	}
+}

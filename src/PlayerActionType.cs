@@ -1,0 +1,6 @@
+public enum PlayerActionType
+{
+	JumpLeftStart,
+	JumpRightStart,
+	JumpEnd
+}
