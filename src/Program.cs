@@ -167,9 +167,11 @@ public static class Program
 			text.AppendLine("Text " + label.name + ": " + label.text.Replace("\n", " / "));
 		}
 
-		foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>())
+		Button[] buttons = UnityEngine.Object.FindObjectsOfType<Button>();
+		foreach (Button button in buttons)
 		{
-			text.AppendLine("Button " + button.name + (button.interactable ? "" : " (not interactable)"));
+			bool shared = Array.FindAll(buttons, b => b.name == button.name).Length > 1;
+			text.AppendLine("Button " + (shared ? button.transform.parent.name + "/" : "") + button.name + (button.interactable ? "" : " (not interactable)"));
 		}
 
 		return text.ToString();

@@ -64,9 +64,7 @@ public static class GameScene
 
 	private static TextFader Fader(string name, Transform parent, string text)
 	{
-		Text label = Label(name, parent, text);
-		label.gameObject.SetActive(false);
-		return label.gameObject.AddComponent<TextFader>();
+		return Label(name, parent, text).gameObject.AddComponent<TextFader>();
 	}
 
 	private static void Pause(Transform ui)
