@@ -18,15 +18,16 @@ public static class GameScene
 		background.AddComponent<MeshRenderer>();
 		camera.background = background.AddComponent<BackgroundSwitcher>().Set("backgroundRenderer", background.GetComponent<MeshRenderer>());
 
-		Hud(ui);
+		HUD hud = Hud(ui);
 		Pause(ui);
+		Revive(ui, hud);
 		End(ui);
 		Create<FPSDisplay>("FPS", ui, true);
 
 		gameUI.curtain = Curtain(ui);
 	}
 
-	private static void Hud(Transform ui)
+	private static HUD Hud(Transform ui)
 	{
 		HUD hud = Create<HUD>("HUD", ui, true);
 		Transform t = hud.transform;
@@ -52,6 +53,7 @@ public static class GameScene
 			.Set("powerJumpTutorialText", Fader("PowerJumpTutorialText", tutorial, "POWER JUMP CARRIES YOU HIGH"));
 		hud.levelText = Label("Level", t);
 		hud.difficultyText = Label("Difficulty", t);
+		return hud;
 	}
 
 	private static PowerUpButton PowerUp(string name, Transform parent, UnityEngine.Events.UnityAction onClick)
@@ -74,6 +76,18 @@ public static class GameScene
 		Button("Resume", pause.transform, pause.OnResume);
 		Button("MainMenu", pause.transform, pause.OnMainMenu);
 		pause.Set("soundButton", Toggle("Sound", pause.transform, pause.OnToggleSound));
+	}
+
+	private static void Revive(Transform ui, HUD hud)
+	{
+		ReviveMenu revive = Create<ReviveMenu>("ReviveMenu", ui, true);
+		Transform t = revive.transform;
+		Label("Revive", t, "REVIVE?");
+		Button("ReviveForFlowers", t, revive.OnReviveForFlowers);
+		revive.Set("priceText", Label("RevivePrice", t))
+			.Set("adButton", Button("ReviveForAd", t, revive.OnReviveForAd).gameObject)
+			.Set("buyFlowersPopUp", hud.GetComponentInChildren<BuyFlowersPopUp>(true));
+		Button("EndRound", t, revive.OnEnd);
 	}
 
 	private static void End(Transform ui)

@@ -1,4 +1,5 @@
-// Stand-in for Prime31's MessageKit: observers by an int message type, with no argument or one of type T.
+// Stand-in for Prime31's MessageKit: observers by an int message type, with no argument or one of type T;
+// a post calls the latest observer first.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -28,7 +29,8 @@ namespace Prime31.MessageKit
 		public static void post(int messageType)
 		{
 			if (!observers.TryGetValue(messageType, out List<Action> list)) return;
-			foreach (Action handler in list.ToArray()) handler();
+			Action[] handlers = list.ToArray();
+			for (int i = handlers.Length - 1; i >= 0; i--) handlers[i]();
 		}
 	}
 
@@ -55,7 +57,8 @@ namespace Prime31.MessageKit
 		public static void post(int messageType, T param)
 		{
 			if (!observers.TryGetValue(messageType, out List<Action<T>> list)) return;
-			foreach (Action<T> handler in list.ToArray()) handler(param);
+			Action<T>[] handlers = list.ToArray();
+			for (int i = handlers.Length - 1; i >= 0; i--) handlers[i](param);
 		}
 	}
 }
