@@ -171,7 +171,9 @@ public static class Program
 		foreach (Button button in buttons)
 		{
 			bool shared = Array.FindAll(buttons, b => b.name == button.name).Length > 1;
-			text.AppendLine("Button " + (shared ? button.transform.parent.name + "/" : "") + button.name + (button.interactable ? "" : " (not interactable)"));
+			ToggleImageButton toggle = button.GetComponent<ToggleImageButton>();
+			text.AppendLine("Button " + (shared ? button.transform.parent.name + "/" : "") + button.name + (button.interactable ? "" : " (not interactable)")
+				+ (toggle != null && !toggle.On ? " (off)" : ""));
 		}
 
 		return text.ToString();

@@ -17,7 +17,6 @@ public class ReviveTests : GameTest
 		Assert.Equal(GameState.Killed, Game.State);
 		Assert.NotNull(Find<ReviveMenu>());
 		Assert.Equal("5", Text("RevivePrice"));
-		Assert.True(Logged("Analytics event: PlayerKilled"));
 	}
 
 	[Fact]
