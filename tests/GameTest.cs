@@ -58,7 +58,7 @@ public abstract class GameTest : IDisposable
 		}
 		for (int i = 0; i < 3; i++)
 		{
-			System.Threading.Thread.Sleep(5);
+			System.Threading.Thread.Sleep(50);
 			Engine.Frame();
 		}
 	}

@@ -17,9 +17,9 @@ namespace DG.Tweening
 
 	public delegate void TweenCallback();
 
-	public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, OutBack }
+	public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad }
 
-	public enum UpdateType { Normal, Late, Fixed, Manual }
+	public enum UpdateType { Normal }
 
 	public class Tweener
 	{
@@ -90,15 +90,8 @@ namespace DG.Tweening
 			switch (ease)
 			{
 				case Ease.Linear: return t;
-				case Ease.InSine: return 1 - Mathf.Cos(t * Mathf.PI / 2);
-				case Ease.OutSine: return Mathf.Sin(t * Mathf.PI / 2);
-				case Ease.InOutSine: return -(Mathf.Cos(Mathf.PI * t) - 1) / 2;
 				case Ease.InQuad: return t * t;
 				case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - (-2 * t + 2) * (-2 * t + 2) / 2;
-				case Ease.InCubic: return t * t * t;
-				case Ease.OutCubic: return 1 - (1 - t) * (1 - t) * (1 - t);
-				case Ease.InOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - (-2 * t + 2) * (-2 * t + 2) * (-2 * t + 2) / 2;
-				case Ease.OutBack: return 1 + 2.70158f * (t - 1) * (t - 1) * (t - 1) + 1.70158f * (t - 1) * (t - 1);
 				default: return 1 - (1 - t) * (1 - t);
 			}
 		}

@@ -13,16 +13,9 @@ namespace GoogleMobileAds.Api
 		}
 	}
 
-	public class AdFailedToLoadEventArgs : EventArgs
-	{
-		public string Message { get; set; }
-	}
+	public class AdFailedToLoadEventArgs : EventArgs { }
 
-	public class Reward : EventArgs
-	{
-		public string Type { get; set; }
-		public double Amount { get; set; }
-	}
+	public class Reward : EventArgs { }
 
 	public class InterstitialAd
 	{
@@ -81,7 +74,7 @@ namespace GoogleMobileAds.Api
 			Debug.Log("Ad: rewarded video " + adUnitId + " shown");
 			Engine.NextFrame(() =>
 			{
-				OnAdRewarded?.Invoke(this, new Reward { Type = "revive", Amount = 1 });
+				OnAdRewarded?.Invoke(this, new Reward());
 				OnAdClosed?.Invoke(this, EventArgs.Empty);
 			});
 		}

@@ -13,13 +13,11 @@ namespace GooglePlayGames
 	public class PlayGamesLocalUser : ILocalUser
 	{
 		public bool authenticated { get; internal set; }
-		public string userName { get { return authenticated ? "Local Player" : string.Empty; } }
-		public string id { get { return authenticated ? "local-player" : string.Empty; } }
 
 		public void Authenticate(Action<bool> callback)
 		{
 			authenticated = true;
-			Debug.Log("Google Play Games: signed in as " + userName);
+			Debug.Log("Google Play Games: signed in as the local player");
 			callback?.Invoke(true);
 		}
 	}
@@ -79,7 +77,7 @@ namespace GooglePlayGames
 			callback?.Invoke(true);
 		}
 
-		public void ReportScore(long score, string board, Action<bool> callback)
+		public void ReportScore(long score, string board, string metadata, Action<bool> callback)
 		{
 			if (!user.authenticated) { callback?.Invoke(false); return; }
 			Scores[board] = Scores.TryGetValue(board, out long best) ? Math.Max(best, score) : score;
@@ -87,19 +85,9 @@ namespace GooglePlayGames
 			callback?.Invoke(true);
 		}
 
-		public void ReportScore(long score, string board, string metadata, Action<bool> callback)
-		{
-			ReportScore(score, board, callback);
-		}
-
 		public void ShowAchievementsUI()
 		{
 			Debug.Log("Google Play Games UI: achievements " + string.Join(", ", achievements.Values.Select(a => a.id + " " + a.percentCompleted + "%")));
-		}
-
-		public void ShowLeaderboardUI()
-		{
-			Debug.Log("Google Play Games UI: leaderboards " + string.Join(", ", Scores.Select(s => s.Key + " " + s.Value)));
 		}
 
 		public void ShowLeaderboardUI(string leaderboardId)

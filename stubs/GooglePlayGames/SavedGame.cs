@@ -24,9 +24,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
 		public class Builder
 		{
-			private string description;
-			public Builder WithUpdatedDescription(string value) { description = value; return this; }
-			public SavedGameMetadataUpdate Build() { return new SavedGameMetadataUpdate { Description = description }; }
+			public SavedGameMetadataUpdate Build() { return new SavedGameMetadataUpdate(); }
 		}
 	}
 

@@ -27,7 +27,6 @@ namespace UnityEngine
 		internal static List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Object> destroyQueue = new List<Object>();
-		internal static List<KeyValuePair<float, Object>> delayedDestroys = new List<KeyValuePair<float, Object>>();
 		internal static List<Collider2D> colliders = new List<Collider2D>();
 		internal static List<Rigidbody2D> bodies = new List<Rigidbody2D>();
 		internal static List<Animator> animators = new List<Animator>();
@@ -85,7 +84,6 @@ namespace UnityEngine
 			pendingStart = new List<MonoBehaviour>();
 			coroutines = new List<Coroutine>();
 			destroyQueue = new List<Object>();
-			delayedDestroys = new List<KeyValuePair<float, Object>>();
 			colliders = new List<Collider2D>();
 			bodies = new List<Rigidbody2D>();
 			animators = new List<Animator>();
@@ -207,12 +205,6 @@ namespace UnityEngine
 
 		private static void EndFrame()
 		{
-			for (int i = delayedDestroys.Count - 1; i >= 0; i--)
-			{
-				if (delayedDestroys[i].Key > Time.time) continue;
-				destroyQueue.Add(delayedDestroys[i].Value);
-				delayedDestroys.RemoveAt(i);
-			}
 			foreach (Object obj in destroyQueue.ToArray()) if (obj != null) obj.DestroyNow();
 			destroyQueue.Clear();
 			SceneManager.EndFrame();
@@ -301,18 +293,14 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float fixedTime { get; private set; }
-		public static float fixedDeltaTime { get { return Engine.FixedStep; } set { } }
 		public static float timeScale = 1f;
-		public static int frameCount { get { return Engine.frameCount; } }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		internal static float levelLoadTime;
 		private static float frameDelta;
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = levelLoadTime = 0;
+			time = deltaTime = unscaledTime = unscaledDeltaTime = levelLoadTime = 0;
 			timeScale = 1f;
 		}
 
@@ -326,7 +314,6 @@ namespace UnityEngine
 
 		internal static void BeginFixedStep(float step)
 		{
-			fixedTime += step;
 			deltaTime = step;
 		}
 
@@ -345,7 +332,6 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) { Print(message?.ToString() ?? "Null"); }
-		public static void LogFormat(string format, params object[] args) { Print(string.Format(format, args)); }
 		public static void LogWarning(object message) { Print("Warning: " + message); }
 		public static void LogError(object message) { Print("Error: " + message); }
 

@@ -16,7 +16,6 @@ namespace UnityEngine
 		private bool active = true;
 
 		public int layer;
-		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 
@@ -106,8 +105,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent require in type.GetCustomAttributes<RequireComponent>(true))
-				foreach (Type needed in require.Types)
-					if (needed != null && GetComponent(needed) == null) AddComponent(needed);
+				if (GetComponent(require.Type) == null) AddComponent(require.Type);
 			if (type == typeof(RectTransform))
 				return transform as RectTransform ?? ReplaceTransform();
 			var component = (Component)Activator.CreateInstance(type, true);
@@ -249,13 +247,6 @@ namespace UnityEngine
 		{
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour mb && !c.destroyed) Engine.Send(mb, methodName, value);
-		}
-
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject go in Engine.AllGameObjects())
-				if (go.name == name && go.activeInHierarchy) return go;
-			return null;
 		}
 	}
 }

@@ -69,11 +69,6 @@ namespace UnityEngine
 			throw new NotSupportedException("Instantiate of " + original);
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			return Instantiate<Object>(original);
-		}
-
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
 			T copy = Instantiate(original);
@@ -86,12 +81,6 @@ namespace UnityEngine
 		{
 			if (obj == null) return;
 			Engine.destroyQueue.Add(obj);
-		}
-
-		public static void Destroy(Object obj, float delay)
-		{
-			if (delay <= 0) Destroy(obj);
-			else Engine.delayedDestroys.Add(new KeyValuePair<float, Object>(Time.time + delay, obj));
 		}
 
 		public static void DestroyImmediate(Object obj)

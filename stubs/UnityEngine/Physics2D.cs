@@ -14,7 +14,6 @@ namespace UnityEngine
 		public float mass = 1f;
 		public float drag;
 		public float gravityScale = 1f;
-		public bool simulated = true;
 		public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
 		internal Vector2 force;
 
@@ -29,9 +28,6 @@ namespace UnityEngine
 			get { return transform.position; }
 			set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
 		}
-
-		public void AddForce(Vector2 f) { force += f; }
-		public void MovePosition(Vector2 p) { position = p; }
 	}
 
 	public class Collider2D : Behaviour
@@ -56,7 +52,7 @@ namespace UnityEngine
 
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 size = Vector2.one;
+		public Vector2 size = new Vector2(1, 1);
 
 		internal Vector2 HalfExtents
 		{
@@ -86,7 +82,6 @@ namespace UnityEngine
 	{
 		public float forceAngle;
 		public float forceMagnitude;
-		public bool useGlobalAngle;
 	}
 
 	public static class Physics2D
@@ -119,7 +114,7 @@ namespace UnityEngine
 
 		internal static void Step(float dt)
 		{
-			Rigidbody2D[] bodies = Engine.bodies.FindAll(b => !b.destroyed && b.simulated && b.gameObject.activeInHierarchy).ToArray();
+			Rigidbody2D[] bodies = Engine.bodies.FindAll(b => !b.destroyed && b.gameObject.activeInHierarchy).ToArray();
 			Collider2D[] live = Engine.colliders.FindAll(c => c.Live).ToArray();
 			ApplyEffectors(bodies, live);
 			foreach (Rigidbody2D body in bodies)

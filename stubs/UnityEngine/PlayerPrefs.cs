@@ -69,11 +69,6 @@ namespace UnityEngine
 			lock (gate) values.Remove(key);
 		}
 
-		public static void DeleteAll()
-		{
-			lock (gate) values.Clear();
-		}
-
 		public static void Save()
 		{
 			lock (gate)

@@ -20,7 +20,7 @@ namespace UnityEngine
 		public void SetFloat(string property, float value) { floats[property] = value; }
 		public float GetFloat(string property) { return floats.TryGetValue(property, out float v) ? v : 0f; }
 		public void SetColor(string property, Color value) { colors[property] = value; }
-		public Color GetColor(string property) { return colors.TryGetValue(property, out Color c) ? c : Color.clear; }
+		public Color GetColor(string property) { return colors.TryGetValue(property, out Color c) ? c : default(Color); }
 	}
 
 	public class Sprite : Object
@@ -31,10 +31,8 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material sharedMaterial;
 		public string sortingLayerName = "Default";
-		public int sortingOrder;
 
 		public Material material
 		{
@@ -110,7 +108,6 @@ namespace UnityEngine
 
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void Clear() { }
 	}
 
 	public sealed class AnimationEvent
@@ -150,7 +147,6 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public RuntimeAnimatorController runtimeAnimatorController;
-		public float speed = 1f;
 		private AnimationClip playing;
 		private float clipTime;
 
@@ -168,7 +164,7 @@ namespace UnityEngine
 		{
 			if (playing == null || destroyed || !isActiveAndEnabled) return;
 			float from = clipTime;
-			clipTime = Math.Max(clipTime, 0f) + Time.deltaTime * speed;
+			clipTime = Math.Max(clipTime, 0f) + Time.deltaTime;
 			AnimationClip clip = playing;
 			foreach (AnimationEvent e in clip.events)
 			{
@@ -184,7 +180,6 @@ namespace UnityEngine
 		public static Color color;
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
@@ -213,8 +208,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public readonly Type[] Types;
-		public RequireComponent(Type type) { Types = new[] { type }; }
-		public RequireComponent(Type type, Type type2) { Types = new[] { type, type2 }; }
+		public readonly Type Type;
+		public RequireComponent(Type type) { Type = type; }
 	}
 }

@@ -34,8 +34,6 @@ namespace UnityEngine.SceneManagement
 
 		public string name { get { return data?.name; } }
 		public int buildIndex { get { return data != null ? data.buildIndex : -1; } }
-		public bool isLoaded { get { return data != null && data.loaded; } }
-		public bool IsValid() { return data != null; }
 	}
 
 	public static class SceneManager
@@ -50,8 +48,6 @@ namespace UnityEngine.SceneManagement
 		public static int sceneCount { get { return Engine.loadedScenes.Count; } }
 
 		public static Scene GetSceneAt(int index) { return new Scene(Engine.loadedScenes[index]); }
-
-		public static Scene GetActiveScene() { return new Scene(Engine.activeScene); }
 
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
 		{

@@ -10,12 +10,9 @@ namespace UnityEngine
 {
 	public enum HorizontalWrapMode { Wrap, Overflow }
 
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
 	public class Canvas : Behaviour
 	{
 		public Camera worldCamera;
-		public RenderMode renderMode;
 	}
 
 	public static class RectTransformUtility
@@ -38,8 +35,6 @@ namespace UnityEngine.Events
 	{
 		private readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
 	}
 
@@ -47,7 +42,6 @@ namespace UnityEngine.Events
 	{
 		private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0); }
 	}
 }
@@ -56,10 +50,7 @@ namespace UnityEngine.EventSystems
 {
 	public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, BeginDrag, EndDrag }
 
-	public class EventSystem : Behaviour
-	{
-		public static EventSystem current;
-	}
+	public class EventSystem : Behaviour { }
 
 	public class BaseEventData
 	{
@@ -122,15 +113,9 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
 	}
 
-	public struct SpriteState
-	{
-		public Sprite highlightedSprite;
-		public Sprite pressedSprite;
-		public Sprite disabledSprite;
-	}
+	public struct SpriteState { }
 
 	public class Selectable : Behaviour
 	{
@@ -155,6 +140,5 @@ namespace UnityEngine.UI
 	public class ScrollRect : Behaviour
 	{
 		public RectTransform content;
-		public float verticalNormalizedPosition = 1f;
 	}
 }
