@@ -14,10 +14,10 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
 	private static bool registered;
+	private readonly string prefs = Path.Combine(Path.GetTempPath(), "fernflower-tests", Guid.NewGuid() + ".json");
 
 	protected GameTest()
 	{
-		string prefs = Path.Combine(Path.GetTempPath(), "fernflower-tests", Guid.NewGuid() + ".json");
 		Environment.SetEnvironmentVariable(PlayerPrefs.FileVariable, prefs);
 		Engine.Reset();
 		if (!registered)
@@ -27,8 +27,9 @@ public abstract class GameTest : IDisposable
 		}
 	}
 
-	public virtual void Dispose()
+	public void Dispose()
 	{
+		File.Delete(prefs);
 		Assert.Empty(Engine.Exceptions);
 	}
 
