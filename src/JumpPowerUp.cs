@@ -9,7 +9,7 @@ public class JumpPowerUp : MonoBehaviour
 	private ParticleSystem effect;
 
 	[SerializeField]
-	private float height = 300f;
+	private float height = 350f;
 
 	[SerializeField]
 	private float speed = 60f;
@@ -62,6 +62,7 @@ public class JumpPowerUp : MonoBehaviour
 		if (rb2D.position.y >= targetY || Game.State != GameState.Running)
 		{
 			Active = false;
+			rb2D.velocity = Vector2.zero;
 			Game.Audio.StopPowerJumpWind(1f);
 			return;
 		}

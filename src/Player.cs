@@ -70,7 +70,7 @@ public class Player : PlayerBase
 			Game.Round.Height = Mathf.Max(Game.Round.Height, transform.position.y - startPosition.y + Game.Level.Positioner.MovedAmount);
 		}
 
-		if (!onTheFloor && rb2D.velocity.y <= 0 && IsStanding())
+		if (!onTheFloor && Movement.Active && rb2D.velocity.y <= 0 && IsStanding())
 		{
 			onTheFloor = true;
 			MessageKit.post(MessageType.PlayerOnTheFloor);

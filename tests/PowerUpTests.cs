@@ -3,8 +3,11 @@ using Xunit;
 
 public class PowerUpTests : GameTest
 {
+	/// <summary>A round after the one that showed the power-ups tutorial, with its welcome flowers.</summary>
 	public PowerUpTests()
 	{
+		StartGame();
+		Game.Profile.SetPowerUpsTutorialPlayed();
 		StartRound();
 	}
 
@@ -41,10 +44,12 @@ public class PowerUpTests : GameTest
 		Assert.True(wind.isPlaying);
 		Program.Wait(8f);
 
-		Assert.True(Game.Round.Height > 250, "height " + Game.Round.Height);
+		Assert.InRange(Game.Round.Height, 350f, 352f);
 		Assert.False(Game.Player.JumpPowerUp.Active);
 		Assert.False(wind.isPlaying);
+		Climb(2);
 		Assert.Equal(GameState.Running, Game.State);
+		Assert.True(Game.Round.Height > 352f, "height " + Game.Round.Height);
 	}
 
 	[Fact]

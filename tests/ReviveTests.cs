@@ -17,6 +17,10 @@ public class ReviveTests : GameTest
 		Assert.Equal(GameState.Killed, Game.State);
 		Assert.NotNull(Find<ReviveMenu>());
 		Assert.Equal("5", Text("RevivePrice"));
+
+		Game.Player.transform.position = Game.Player.Movement.LastJumpPosition;
+		Program.Wait(0.5f);
+		Assert.Null(Find<PowerUpButton>());
 	}
 
 	[Fact]

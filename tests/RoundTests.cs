@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -52,6 +54,44 @@ public class RoundTests : GameTest
 		float tapped = Apex("JumpLeft", 1);
 
 		Assert.True(tapped < held * 0.7f, "tapped " + tapped + ", held " + held);
+	}
+
+	[Fact]
+	public void AShortTapOutwardReachesTheIceBesideASideRockAndTheJumpFromIceIsWeaker()
+	{
+		StartRound();
+		Func<bool> iceBeside = () => UnityEngine.Object.FindObjectsOfType<Ice>().Any(ice => ice.transform.position.x > 0
+			&& Mathf.Abs(ice.transform.position.y - 0.3f - Game.Player.transform.position.y) < 0.1f);
+		Climb(1);
+		for (int i = 0; i < 60 && !iceBeside(); i++)
+		{
+			Climb(2, "left");
+		}
+		float side = Game.Player.transform.position.y;
+
+		Program.Execute("hold right 0.03");
+		Program.Wait(1f);
+		Assert.Equal(side + 0.6f, Game.Player.transform.position.y, 1);
+		Program.Execute("left");
+
+		Assert.Equal(Game.Colors.JumpIndicatorIce, Find<JumpIndicator>().GetComponent<SpriteRenderer>().color);
+		Assert.Equal(-0.6f * Game.Player.Movement.jumpVelocity.x, Game.Player.Rigidbody2D.velocity.x, 1);
+		Program.Wait(1f);
+		Assert.Equal(side, Game.Player.transform.position.y, 1);
+		Climb(2, "left");
+		Assert.Equal(GameState.Running, Game.State);
+	}
+
+	[Fact]
+	public void APlayerOnARocksCornerJumps()
+	{
+		StartRound();
+		Game.Player.transform.position = new Vector3(1.25f, 0.3f, 0);
+		Program.Wait(0.5f);
+
+		Climb(1);
+
+		Assert.True(Game.Round.Height > 1, "height " + Game.Round.Height);
 	}
 
 	[Fact]

@@ -255,6 +255,7 @@ public static class GamePrefab
 			movement.rockLayer = 1 << ROCKS_LAYER;
 			movement.iceLayer = 1 << ICE_LAYER;
 			movement.jumpPosition = new Vector2(0, -0.35f);
+			movement.jumpPositionRadius = 0.3f;
 			movement.jumpVelocity = new Vector2(4.5f, 9.5f);
 			movement.shortJumpGravityMultiplier = 2.2f;
 			movement.longJumpDelay = 0.1f;

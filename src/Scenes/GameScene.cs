@@ -37,7 +37,7 @@ public static class GameScene
 		RectTransform height = Panel("HeightContainer", t);
 		Image("Height Icon", height);
 
-		RectTransform tutorial = Panel("PowerUpsTutorial", t, false);
+		RectTransform tutorial = Panel("PowerUpsTutorial", t);
 
 		hud.Set("pauseButton", Button("Pause", t, hud.OnPause))
 			.Set("starsContainer", stars.gameObject)

@@ -5,7 +5,8 @@ using static SceneBuilder;
 /// <summary>
 /// The level scenes: one plain placeholder layout, built from each level's name, type and difficulty.
 /// Rows 1.8 apart: a rock in the middle on even rows, a rock on each side on odd rows, so that a player
-/// climbs by jumping left and right in turn, whether the level is reflected or not.
+/// climbs by jumping left and right in turn, whether the level is reflected or not. In harder levels, ice beside
+/// some side rocks, a little higher: a short tap outward lands on it, and the weaker jump from ice reaches back.
 /// </summary>
 public static class LevelScene
 {
@@ -40,7 +41,8 @@ public static class LevelScene
 
 			if (info.difficulty > 0 && i % 4 == 3)
 			{
-				Surface<Ice>("Ice", rocks, new Vector2(SIDE + 1.4f, y), 0.8f, SceneBuilder.ICE_LAYER, GamePrefab.IceMaterial);
+				Surface<Ice>("Ice", rocks, new Vector2(-SIDE - 1.6f, y + 0.6f), 0.8f, SceneBuilder.ICE_LAYER, GamePrefab.IceMaterial);
+				Surface<Ice>("Ice", rocks, new Vector2(SIDE + 1.6f, y + 0.6f), 0.8f, SceneBuilder.ICE_LAYER, GamePrefab.IceMaterial);
 			}
 		}
 
