@@ -126,6 +126,7 @@ public class EndGameMenu : Menu
 
 			Game.Achievements.GameEndedHandler(roundReport);
 
+			UpdateUI(roundReport);
 			StartCoroutine(ShowScore(roundReport));
 			animating = false;
 		}

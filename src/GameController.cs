@@ -21,6 +21,7 @@ public class GameController : MonoBehaviour {
 		}
 
 		Game.Audio.SetNormalSound();
+		Game.Audio.PlayGameMusic();
 		
 		Time.timeScale = 1f;
 		

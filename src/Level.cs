@@ -95,7 +95,7 @@ public class Level : MonoBehaviour
         if (flowerPositions == null || flowerPositions.childCount == 0)
             return;
 
-        int flowersToShow = Game.Economy.CalculateFlowersToShow(transform.position.y);
+        int flowersToShow = Game.Economy.CalculateFlowersToShow(transform.position.y + Game.Level.Positioner.MovedAmount);
         if (createAll)
         {
             flowersToShow = flowerPositions.childCount;

@@ -23,6 +23,17 @@ public class Settings : MonoBehaviour {
 
 	private void Awake() {
 		Load();
+		MessageKit<bool>.addObserver(MessageType.TutorialPlayedChanged, TutorialPlayedChangedHandler);
+	}
+
+	private void OnDestroy() {
+		MessageKit<bool>.removeObserver(MessageType.TutorialPlayedChanged, TutorialPlayedChangedHandler);
+	}
+
+	private void TutorialPlayedChangedHandler(bool tutorialPlayed) {
+		if(tutorialPlayed) {
+			forceTutorial = false;
+		}
 	}
 
 	private void Load() {

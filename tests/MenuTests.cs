@@ -70,8 +70,18 @@ public class MenuTests : GameTest
 		Program.Wait(2f);
 		Tap("Play");
 		Program.Wait(1f);
-
 		Assert.True(Loaded("IntroScene"));
+
+		Tap("Skip");
+		Program.Wait(2f);
+		Climb(2);
+		Fall();
+		Program.Wait(2f);
+		Tap("MainMenu");
+		Program.Wait(2f);
+		Tap("Play");
+		Program.Wait(1f);
+		Assert.True(Loaded("PlayerSelectionScene"));
 	}
 
 	[Fact]

@@ -15,6 +15,7 @@ public class RoundTests : GameTest
 		Assert.Equal(2, Game.Level.Levels.Count);
 		Assert.Equal(LevelInfo.Type.Start, Game.Level.Levels[0].Info.type);
 		Assert.True(Loaded(Game.Level.Levels[1].Info.name));
+		Assert.Matches("(Waterfall|Night) Theme$", Text("Level"));
 	}
 
 	[Fact]
@@ -114,6 +115,21 @@ public class RoundTests : GameTest
 	}
 
 	[Fact]
+	public void FlowersFollowTheClimbedHeightOnceTheWorldIsMovedBack()
+	{
+		StartRound();
+		Game.Level.Positioner.Set("maxY", 50f);
+		Game.Player.PreparePowerJump();
+		Program.Execute("right");
+		Program.Wait(8f);
+		Assert.True(Game.Level.Positioner.MovedAmount > 0);
+
+		Climb(8);
+
+		Assert.True(Game.Round.FlowersShowed > 0);
+	}
+
+	[Fact]
 	public void LaterLevelsLoadAndTheOldestUnloadAsThePlayerClimbs()
 	{
 		StartRound();
@@ -135,11 +151,17 @@ public class RoundTests : GameTest
 	{
 		StartRound();
 		Climb(4);
+		Tap("Pause");
+		Program.Wait(0.2f);
+		Tap("Sound");
+		Tap("Resume");
+		Program.Wait(0.5f);
 
 		Fall();
 		Program.Wait(2f);
 
 		Assert.Equal(GameState.Ended, Game.State);
+		Assert.False(Find<EndGameMenu>().GetComponentInChildren<ToggleImageButton>().On);
 		int height = int.Parse(Text("Height")), fireflies = int.Parse(Text("Fireflies"));
 		Assert.Equal(Game.Round.HeightRounded, height);
 		Assert.Equal(height + 10 * fireflies, int.Parse(Text("Score")));

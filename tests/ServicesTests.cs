@@ -53,9 +53,11 @@ public class ServicesTests : GameTest
 		PlayGamesPlatform.Instance.SignOut();
 		Game.Social.LogIn(null);
 
-		PlayARound(4);
+		PlayARound(24);
 
 		Assert.True(Logged("Reported achievement: Total Height 1000"));
+		Assert.True(Game.Profile.BatsEncountered > 0);
+		Assert.True(Logged("Reported achievement: Bats 10"));
 		Assert.True(Logged("Got 1 achievement instances"));
 		Assert.False(Logged("Reported achievement: Points 300"));
 		var achievements = Game.Achievements.GetComponentsInChildren<Achievement>();

@@ -6,7 +6,8 @@ using static SceneBuilder;
 /// The level scenes: one plain placeholder layout, built from each level's name, type and difficulty.
 /// Rows 1.8 apart: a rock in the middle on even rows, a rock on each side on odd rows, so that a player
 /// climbs by jumping left and right in turn, whether the level is reflected or not. In harder levels, ice beside
-/// some side rocks, a little higher: a short tap outward lands on it, and the weaker jump from ice reaches back.
+/// some side rocks, a little higher: a short tap outward lands on it, and the weaker jump from ice reaches back;
+/// and bats across the middle of levels of difficulty 20 and up.
 /// </summary>
 public static class LevelScene
 {
@@ -57,6 +58,10 @@ public static class LevelScene
 		level.starPositions = starPositions;
 		level.flowerPositions = flowerPositions;
 
+		if (info.difficulty >= 20)
+		{
+			Bats(root, rows / 2 * ROW + ROW / 2);
+		}
 		if (type == LevelInfo.Type.Challenge)
 		{
 			Wind(root, rows * ROW);
@@ -81,6 +86,15 @@ public static class LevelScene
 		collider.size = new Vector2(width, 0.4f);
 		collider.offset = new Vector2(0, -0.2f);
 		go.AddComponent<T>();
+	}
+
+	private static void Bats(Transform level, float y)
+	{
+		Bats bats = Create<Bats>("Bats", level);
+		bats.transform.localPosition = new Vector3(0, y, 0);
+		BoxCollider2D area = bats.gameObject.AddComponent<BoxCollider2D>();
+		area.size = new Vector2(10, 1);
+		area.isTrigger = true;
 	}
 
 	private static void Wind(Transform level, float height)
