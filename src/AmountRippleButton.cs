@@ -17,7 +17,6 @@ public class AmountRippleButton : RippleButton
 
 	public string Amount
 	{
-		get { return amountText.text; }
 		set { amountText.text = value; }
 	}
 

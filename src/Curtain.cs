@@ -29,7 +29,7 @@ public class Curtain : MonoBehaviour
 		gameObject.SetActive(true);
 		fadeTween = image.DOFade(1f, fadeDuration).SetUpdate(UpdateType.Normal, true);
 
-		while (fadeTween != null && fadeTween.IsActive)
+		while (fadeTween != null && fadeTween.IsActive())
 		{
 			yield return null;
 		}

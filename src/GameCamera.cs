@@ -18,14 +18,12 @@ public class GameCamera : MonoBehaviour
 
 		public float Width
 		{
-			get { return camera.orthographicSize * camera.aspect; }
 			set { camera.orthographicSize = value / camera.aspect; }
 		}
 
 		public float Height
 		{
 			get { return camera.orthographicSize; }
-			set { camera.orthographicSize = value; }
 		}
 	}
 

@@ -9,7 +9,6 @@ public class PivotImage : MonoBehaviour
 {
 	public Sprite Sprite
 	{
-		get { return GetComponent<Image>().sprite; }
 		set { GetComponent<Image>().sprite = value; }
 	}
 }

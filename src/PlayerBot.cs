@@ -15,7 +15,6 @@ public class PlayerBot : MonoBehaviour
 
 	public bool Active
 	{
-		get { return active; }
 		set
 		{
 			active = value;

@@ -219,7 +219,9 @@ public class ProfileManager : MonoBehaviour {
 		profileData.BatsEncountered += report.batsEncountered;
 		profileData.AddScoreToHistory(report.score);
 		profileData.AddGamePlayedWithCharacter(report.characterIndex);
-		if(report.tutorial) SetTutorialPlayed();
+		if(report.tutorial) {
+			SetTutorialPlayed();
+		}
 
 		if(report.isBestScore) {
 			profileData.BestScore = report.score;

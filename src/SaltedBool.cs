@@ -28,9 +28,4 @@ public struct SaltedBool
 	{
 		return saltedBool.Value;
 	}
-
-	public override string ToString()
-	{
-		return Value.ToString();
-	}
 }

@@ -28,9 +28,4 @@ public struct SaltedFloat
 	{
 		return saltedFloat.Value;
 	}
-
-	public override string ToString()
-	{
-		return Value.ToString();
-	}
 }

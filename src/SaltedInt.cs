@@ -34,11 +34,6 @@ public struct SaltedInt
 		saltedInt.Value++;
 		return saltedInt;
 	}
-
-	public override string ToString()
-	{
-		return Value.ToString();
-	}
 }
 
 namespace GP

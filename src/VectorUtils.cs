@@ -32,11 +32,6 @@ public static class VectorUtils
 		return new Vector3(vector.x, y, vector.z);
 	}
 
-	public static Vector3 AddX(this Vector3 vector, float x)
-	{
-		return new Vector3(vector.x + x, vector.y, vector.z);
-	}
-
 	public static Vector3 AddY(this Vector3 vector, float y)
 	{
 		return new Vector3(vector.x, vector.y + y, vector.z);

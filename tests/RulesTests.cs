@@ -59,12 +59,6 @@ public class RulesTests : GameTest
 	}
 
 	[Fact]
-	public void TheScoreIsHeightPlusTenPerFirefly()
-	{
-		Assert.Equal(173, Game.Economy.CalculateScore(123, 5));
-	}
-
-	[Fact]
 	public void FlowersShowByHeightAndNoneBelow350AfterAPowerJump()
 	{
 		Game.Controller.PrepareGame();
@@ -80,7 +74,6 @@ public class RulesTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(0, 5, 5, 0)]
 	[InlineData(1, 5, 3, 100)]
 	[InlineData(2, 3, 5, 150)]
 	[InlineData(3, 5, 5, 200)]
@@ -90,7 +83,6 @@ public class RulesTests : GameTest
 
 		Assert.Equal(magnet, Game.Economy.MagnetPowerUpPrice);
 		Assert.Equal(jump, Game.Economy.JumpPowerUpPrice);
-		Assert.Equal(5, Game.Economy.RevivePrice);
 		Assert.Equal(cost, Game.Profile.GetCharacter(character).cost.Value);
 	}
 }

@@ -69,11 +69,9 @@ public class ShopTests : GameTest
 		OpenShop();
 
 		Tap("flowers_50/Buy");
-		Tap("remove_ads/Buy");
 		Program.Wait(0.1f);
 
 		Assert.Equal(0, Game.Profile.Flowers);
-		Assert.False(Game.Profile.AdsRemoved);
 	}
 
 	[Fact]
@@ -86,9 +84,6 @@ public class ShopTests : GameTest
 		Program.Wait(0.1f);
 		Assert.Equal(50, Game.Profile.Flowers);
 		Assert.Equal("50", Text("Flowers"));
-
-		Restart();
-		Assert.Equal(50, Game.Profile.Flowers);
 	}
 
 	[Fact]

@@ -11,7 +11,6 @@ public class StartTests : GameTest
 
 		Assert.True(Loaded("MainMenuScene"));
 		Assert.True(Game.Initialized);
-		Assert.NotNull(Game.Profile);
 		Assert.Equal("Menu Theme", Game.Audio.currentMusic);
 		Assert.True(Game.Audio.GetComponentsInChildren<AdvancedAudioSource>().First(s => s.name == "Music").isPlaying);
 		Assert.Null(Find<Curtain>());

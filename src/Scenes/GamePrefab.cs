@@ -65,7 +65,7 @@ public static class GamePrefab
 		root.AddComponent<Game>();
 		Transform game = root.transform;
 
-		Create<GameController>("GameController", game).Set("bestHeightLinePrefab", Line("Best Height Line"));
+		Create<GameController>("GameController", game);
 
 		Create<InputManager>("InputManager", game)
 			.Set("viewportArea", new InputManager.ViewportArea(0, 0, 0.1f, 0))

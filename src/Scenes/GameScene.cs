@@ -101,7 +101,6 @@ public static class GameScene
 			.Set("newBestStars", Label("NewBestFireflies", t, "NEW BEST").gameObject)
 			.Set("newBestScore", Label("NewBestScore", t, "NEW BEST").gameObject)
 			.Set("flowersText", Label("Flowers", t))
-			.Set("flowersIcon", Image("Flowers Icon", t).gameObject)
 			.Set("soundButton", Toggle("Sound", t, end.OnToggleSound));
 		Button("Restart", t, end.OnRestart);
 		Button("MainMenu", t, end.OnMainMenu);

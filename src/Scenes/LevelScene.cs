@@ -88,7 +88,6 @@ public static class LevelScene
 		BoxCollider2D area = wind.GetComponent<BoxCollider2D>();
 		area.size = new Vector2(10, height / 2);
 		area.isTrigger = true;
-		area.usedByEffector = true;
 		wind.forceDurations = new[] { new Wind.ForceDuration(0.5f, 3), new Wind.ForceDuration(-0.5f, 3) };
 		wind.dustParticles = WindParticles("Dust", wind.transform);
 		wind.leafParticles = WindParticles("Leaves", wind.transform);

@@ -19,7 +19,6 @@ public static class MainMenuScene
 
 		menu.Set("gamePrefab", GamePrefab.Prefab)
 			.Set("flower", flower)
-			.Set("debugText", Label("Debug", menu.transform))
 			.Set("waterfallSound", waterfallSound)
 			.Set("camera", camera)
 			.Set("curtain", Curtain(canvas.transform));

@@ -31,8 +31,7 @@ namespace DG.Tweening
 		private float elapsed;
 		private bool unscaled;
 		private TweenCallback onComplete;
-
-		public bool IsActive { get; private set; } = true;
+		private bool active = true;
 
 		internal Tweener(Func<Action<float>> begin, float duration)
 		{
@@ -45,16 +44,17 @@ namespace DG.Tweening
 		public Tweener SetDelay(float value) { delay = value; return this; }
 		public Tweener OnComplete(TweenCallback callback) { onComplete = callback; return this; }
 		public Tweener SetUpdate(UpdateType type, bool isIndependentUpdate) { unscaled = isIndependentUpdate; return this; }
+		public bool IsActive() { return active; }
 
 		public void Kill(bool complete = false)
 		{
-			if (!IsActive) return;
+			if (!active) return;
 			if (complete)
 			{
 				(apply ?? begin())(1f);
 				Complete();
 			}
-			IsActive = false;
+			active = false;
 		}
 
 		internal void Advance(float scaledDelta, float unscaledDelta)
@@ -70,16 +70,16 @@ namespace DG.Tweening
 			elapsed += dt;
 			float t = duration <= 0 ? 1f : Mathf.Clamp01(elapsed / duration);
 			apply(Evaluate(ease, t));
-			if (t >= 1f && IsActive)
+			if (t >= 1f && active)
 			{
-				IsActive = false;
+				active = false;
 				Complete();
 			}
 		}
 
 		private void Complete()
 		{
-			IsActive = false;
+			active = false;
 			TweenCallback callback = onComplete;
 			onComplete = null;
 			callback?.Invoke();
@@ -120,7 +120,7 @@ namespace DG.Tweening
 		{
 			foreach (Tweener tween in tweens.ToArray())
 			{
-				if (!tween.IsActive) continue;
+				if (!tween.IsActive()) continue;
 				try
 				{
 					tween.Advance(scaledDelta, unscaledDelta);
@@ -131,7 +131,7 @@ namespace DG.Tweening
 					UnityEngine.Debug.LogException(e);
 				}
 			}
-			tweens.RemoveAll(t => !t.IsActive);
+			tweens.RemoveAll(t => !t.IsActive());
 		}
 	}
 

@@ -7,9 +7,9 @@ using UnityEngine;
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-	public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged }
+	public enum ConflictResolutionStrategy { UseLongestPlaytime }
 
-	public enum SavedGameRequestStatus { Success = 1, TimeoutError = -1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
+	public enum SavedGameRequestStatus { Success = 1, AuthenticationError = -3, BadInputError = -4 }
 
 	public interface ISavedGameMetadata
 	{
@@ -20,8 +20,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
 	public struct SavedGameMetadataUpdate
 	{
-		public string Description;
-
 		public class Builder
 		{
 			public SavedGameMetadataUpdate Build() { return new SavedGameMetadataUpdate(); }

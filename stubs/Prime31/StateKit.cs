@@ -6,19 +6,14 @@ namespace Prime31.StateKit
 {
 	public abstract class SKState<T>
 	{
-		protected SKStateMachine<T> _machine;
 		protected T _context;
 
 		internal void setMachineAndContext(SKStateMachine<T> machine, T context)
 		{
-			_machine = machine;
 			_context = context;
 		}
 
-		public virtual void begin() { }
-		public virtual void reason() { }
 		public abstract void update(float deltaTime);
-		public virtual void end() { }
 	}
 
 	public sealed class SKStateMachine<T>
@@ -27,14 +22,12 @@ namespace Prime31.StateKit
 		private readonly Dictionary<Type, SKState<T>> states = new Dictionary<Type, SKState<T>>();
 
 		public SKState<T> currentState { get; private set; }
-		public SKState<T> previousState { get; private set; }
 
 		public SKStateMachine(T context, SKState<T> initialState)
 		{
 			this.context = context;
 			addState(initialState);
 			currentState = initialState;
-			currentState.begin();
 		}
 
 		public void addState(SKState<T> state)
@@ -45,17 +38,13 @@ namespace Prime31.StateKit
 
 		public void update(float deltaTime)
 		{
-			currentState.reason();
 			currentState.update(deltaTime);
 		}
 
 		public R changeState<R>() where R : SKState<T>
 		{
 			if (currentState is R same) return same;
-			currentState.end();
-			previousState = currentState;
 			currentState = states[typeof(R)];
-			currentState.begin();
 			return (R)currentState;
 		}
 	}

@@ -12,7 +12,7 @@ namespace SimpleJSON
 	public abstract class JSONNode
 	{
 		public virtual JSONNode this[string key] { get { return null; } set { } }
-		public virtual JSONNode this[int index] { get { return null; } set { } }
+		public virtual JSONNode this[int index] { get { return null; } }
 		public virtual int Count { get { return 0; } }
 		public virtual string Value { get { return string.Empty; } set { } }
 
@@ -121,11 +121,6 @@ namespace SimpleJSON
 		public override JSONNode this[int index]
 		{
 			get { return index >= 0 && index < items.Count ? items[index] : new JSONLazyCreator(Add); }
-			set
-			{
-				if (index >= 0 && index < items.Count) items[index] = value;
-				else Add(value);
-			}
 		}
 
 		public void Add(JSONNode item) { items.Add(item ?? new JSONNull()); }

@@ -1,13 +1,11 @@
 // Stand-ins for Unity's sound, as state holders: AudioSource plays until stopped, AudioClip is a named
-// placeholder, AudioMixer keeps its exposed parameters and the snapshot last transitioned to.
+// placeholder, AudioMixer keeps its exposed parameters.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length = 1f;
-
 		/// <summary>A blank placeholder clip with a name.</summary>
 		public AudioClip(string name) { this.name = name; }
 	}
@@ -30,9 +28,6 @@ namespace UnityEngine.Audio
 	public class AudioMixer : Object
 	{
 		private readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
-
-		/// <summary>The snapshot last transitioned to.</summary>
-		public AudioMixerSnapshot CurrentSnapshot { get; internal set; }
 
 		public AudioMixer(string name) { this.name = name; }
 
@@ -58,9 +53,6 @@ namespace UnityEngine.Audio
 			this.name = name;
 		}
 
-		public void TransitionTo(float timeToReach)
-		{
-			audioMixer.CurrentSnapshot = this;
-		}
+		public void TransitionTo(float timeToReach) { }
 	}
 }

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Component, Behaviour, MonoBehaviour (coroutines, messages) and ScriptableObject.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -19,7 +18,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
@@ -82,11 +80,6 @@ namespace UnityEngine
 		public static T CreateInstance<T>() where T : ScriptableObject, new()
 		{
 			return new T();
-		}
-
-		internal Object Clone()
-		{
-			return (Object)MemberwiseClone();
 		}
 	}
 }

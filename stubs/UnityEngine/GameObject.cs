@@ -17,8 +17,6 @@ namespace UnityEngine
 
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name, params Type[] componentTypes)
 		{
 			this.name = name;
@@ -81,11 +79,6 @@ namespace UnityEngine
 				Transform parent = transform.parent;
 				return active && (parent == null || parent.gameObject.activeInHierarchy);
 			}
-		}
-
-		public SceneManagement.Scene scene
-		{
-			get { return new SceneManagement.Scene(transform.root.gameObject.sceneData); }
 		}
 
 		internal bool Live { get { return !isPrefab && !destroyed; } }
@@ -219,13 +212,7 @@ namespace UnityEngine
 			foreach (Transform child in transform.children.ToArray())
 				child.gameObject.DestroyNow();
 			foreach (Component c in components.ToArray())
-			{
-				if (c is MonoBehaviour mb) mb.StopAllCoroutines();
-				if (wasActive && c.awoken && c is Behaviour b && b.enabled) Engine.Send(b, "OnDisable");
-				if (c.awoken) Engine.Send(c, "OnDestroy");
-				Engine.ComponentRemoved(c);
-				c.destroyed = true;
-			}
+				DestroyComponent(c, wasActive);
 			destroyed = true;
 			transform.Detach();
 			Engine.allObjects.Remove(this);
@@ -234,12 +221,17 @@ namespace UnityEngine
 		internal void RemoveComponent(Component c)
 		{
 			if (c.destroyed) return;
+			DestroyComponent(c, activeInHierarchy);
+			components.Remove(c);
+		}
+
+		private static void DestroyComponent(Component c, bool wasActive)
+		{
 			if (c is MonoBehaviour mb) mb.StopAllCoroutines();
-			if (activeInHierarchy && c.awoken && c is Behaviour b && b.enabled) Engine.Send(b, "OnDisable");
+			if (wasActive && c.awoken && c is Behaviour b && b.enabled) Engine.Send(b, "OnDisable");
 			if (c.awoken) Engine.Send(c, "OnDestroy");
 			Engine.ComponentRemoved(c);
 			c.destroyed = true;
-			components.Remove(c);
 		}
 
 		/// <summary>Calls the named method, private ones too, on every MonoBehaviour of this object.</summary>

@@ -33,11 +33,6 @@ namespace UnityEngine
 			return !(a == b);
 		}
 
-		public static implicit operator bool(Object obj)
-		{
-			return obj != null;
-		}
-
 		public override bool Equals(object other)
 		{
 			return other is Object o ? this == o : other == null && destroyed;
@@ -53,7 +48,7 @@ namespace UnityEngine
 			return name + " (" + GetType().Name + ")";
 		}
 
-		/// <summary>A prefab (or a component on one) gives a fresh, woken copy; so does a ScriptableObject.</summary>
+		/// <summary>A prefab (or a component on one) gives a fresh, woken copy.</summary>
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			if (original is GameObject go)
@@ -64,8 +59,6 @@ namespace UnityEngine
 				int index = component.gameObject.components.IndexOf(component);
 				return (T)(Object)copy.components[index];
 			}
-			if (original is ScriptableObject so)
-				return (T)(Object)so.Clone();
 			throw new NotSupportedException("Instantiate of " + original);
 		}
 
@@ -104,13 +97,8 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			foreach (GameObject go in Engine.AllGameObjects())
-			{
-				if (!go.activeInHierarchy) continue;
-				foreach (Component c in go.components)
-					if (c is T t && !c.destroyed) return t;
-			}
-			return null;
+			T[] found = FindObjectsOfType<T>();
+			return found.Length > 0 ? found[0] : null;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

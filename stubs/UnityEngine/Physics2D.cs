@@ -34,7 +34,6 @@ namespace UnityEngine
 	{
 		public Vector2 offset;
 		public bool isTrigger;
-		public bool usedByEffector;
 
 		public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 

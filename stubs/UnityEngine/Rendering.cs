@@ -18,9 +18,7 @@ namespace UnityEngine
 		public Material(string name) { this.name = name; }
 
 		public void SetFloat(string property, float value) { floats[property] = value; }
-		public float GetFloat(string property) { return floats.TryGetValue(property, out float v) ? v : 0f; }
 		public void SetColor(string property, Color value) { colors[property] = value; }
-		public Color GetColor(string property) { return colors.TryGetValue(property, out Color c) ? c : default(Color); }
 	}
 
 	public class Sprite : Object
@@ -33,12 +31,6 @@ namespace UnityEngine
 	{
 		public Material sharedMaterial;
 		public string sortingLayerName = "Default";
-
-		public Material material
-		{
-			get { return sharedMaterial; }
-			set { sharedMaterial = value; }
-		}
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -59,12 +51,6 @@ namespace UnityEngine
 			public MinMaxCurve(float constant) { constantMin = constantMax = constant; }
 			public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
 
-			public float constant
-			{
-				get { return constantMax; }
-				set { constantMin = constantMax = value; }
-			}
-
 			public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
 		}
 
@@ -77,12 +63,6 @@ namespace UnityEngine
 			{
 				get { return system.rateOverTime; }
 				set { system.rateOverTime = value; }
-			}
-
-			public bool enabled
-			{
-				get { return system.emissionEnabled; }
-				set { system.emissionEnabled = value; }
 			}
 		}
 
@@ -100,7 +80,6 @@ namespace UnityEngine
 
 		internal MinMaxCurve rateOverTime = 10f;
 		internal MinMaxCurve velocityX;
-		internal bool emissionEnabled = true;
 
 		public bool isPlaying { get; private set; }
 		public EmissionModule emission { get { return new EmissionModule(this); } }

@@ -8,10 +8,8 @@ namespace UnityEngine
 {
 	internal sealed class SceneData
 	{
-		private static int nextHandle;
 		internal readonly string name;
 		internal readonly int buildIndex;
-		internal readonly int handle = ++nextHandle;
 		internal bool loaded = true;
 
 		internal SceneData(string name, int buildIndex)

@@ -27,8 +27,8 @@ namespace UnityEngine.SocialPlatforms
 
 	public interface IAchievement
 	{
-		string id { get; set; }
-		double percentCompleted { get; set; }
+		string id { get; }
+		double percentCompleted { get; }
 		bool completed { get; }
 		DateTime lastReportedDate { get; }
 	}

@@ -48,7 +48,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-	public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, BeginDrag, EndDrag }
+	public enum EventTriggerType { PointerExit, PointerDown, PointerUp, PointerClick }
 
 	public class EventSystem : Behaviour { }
 
@@ -81,9 +81,8 @@ namespace UnityEngine.EventSystems
 				if (entry.eventID == id) entry.callback.Invoke(data);
 		}
 
-		public virtual void OnPointerDown(PointerEventData data) { Execute(EventTriggerType.PointerDown, data); }
-		public virtual void OnPointerUp(PointerEventData data) { Execute(EventTriggerType.PointerUp, data); }
-		public virtual void OnPointerExit(PointerEventData data) { Execute(EventTriggerType.PointerExit, data); }
+		public void OnPointerDown(PointerEventData data) { Execute(EventTriggerType.PointerDown, data); }
+		public void OnPointerUp(PointerEventData data) { Execute(EventTriggerType.PointerUp, data); }
 	}
 }
 
@@ -137,8 +136,5 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 	}
 
-	public class ScrollRect : Behaviour
-	{
-		public RectTransform content;
-	}
+	public class ScrollRect : Behaviour { }
 }
