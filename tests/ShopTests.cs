@@ -75,7 +75,7 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void APaidFlowerPackAddsItsFlowersAndSavesThem()
+	public void APaidFlowerPackAddsItsFlowers()
 	{
 		OpenShop();
 		BillingService.MarkBought(FLOWERS_50);
