@@ -13,7 +13,7 @@ public abstract class Achievement : MonoBehaviour
 	public bool Completed { get; set; }
 
 	/// <summary>
-	/// Progress of the achievement after a round: 0 for none
+	/// Progress of the achievement after a round, as a fraction: 0 for none, 1 when completed
 	/// </summary>
 	public abstract float Check(ProfileManager.RoundReport roundReport);
 }

@@ -265,6 +265,7 @@ public class AdsManager : MonoBehaviour {
 			rewardedAdFinished = false;
 			
 			rewardedAdMob.Show();
+			return true;
 		}
 		
 		return false;

@@ -34,7 +34,7 @@ public class CreditsMenu : CurtainMenu
 
 		if (actionType == InputActionType.Cancel)
 		{
-			Application.Quit();
+			OnOptions();
 		}
 	}
 

@@ -45,7 +45,8 @@ public class EffectsManager : MonoBehaviour {
 	private class FreezeState : SKState<EffectsManager> {
 		public override void update(float deltaTime) {
 			if (Time.unscaledTime > _context.freezeStartTime + _context.freezeDelay) {
-				_context.SetFreeze(false);
+				if (Game.State != GameState.Paused)
+					_context.SetFreeze(false);
 
 				_context.freezeStateMachine.changeState<EmptyState>();
 			}

@@ -86,7 +86,7 @@ public class InputManager : MonoBehaviour
 
         float areaEdge = (1 + viewportArea.left - viewportArea.right) * 0.5f;
 
-        leftArea = new ViewportArea(viewportArea.left, areaEdge, viewportArea.top, viewportArea.bottom);
+        leftArea = new ViewportArea(viewportArea.left, 1 - areaEdge, viewportArea.top, viewportArea.bottom);
         rightArea = new ViewportArea(areaEdge, viewportArea.right, viewportArea.top, viewportArea.bottom);
         gameInputState = new SKStateMachine<InputManager>(this, new ActiveState());
         gameInputState.addState(new BlockedState());

@@ -61,11 +61,14 @@ public class LevelsProvider : MonoBehaviour
 			int minDifficulty = Mathf.Min(Mathf.Max(difficulty - currentRange, 0), 100 - currentRange);
 			int maxDifficulty = Mathf.Min(difficulty + currentRange, 100);
 			this.CalculatePossibleLevels(possibleLevels, levelsOfNextType, lastLevelOfType, minDifficulty, maxDifficulty);
-			if(possibleLevels.Any() == false) 
+			if(possibleLevels.Any() == false && currentRange < 100) 
 				currentRange += difficultyRange;
 			else
 				break;
 		}
+
+		if(possibleLevels.Any() == false)
+			return lastLevelOfType;
 
 		LevelInfo result = possibleLevels[Random.Range(0, possibleLevels.Count)];
 		return result;

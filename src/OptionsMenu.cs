@@ -74,7 +74,7 @@ public class OptionsMenu : CurtainMenu
 
         if (actionType == InputActionType.Exit)
         {
-            Application.Quit();
+            OnMainMenu();
         }
     }
 

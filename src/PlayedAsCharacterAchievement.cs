@@ -18,6 +18,6 @@ public class PlayedAsCharacterAchievement: Achievement
 
 		Completed = true;
 
-		return 100.0f;
+		return 1.0f;
 	}
 }

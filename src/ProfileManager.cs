@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Threading;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using GP;
 using Prime31.MessageKit;
@@ -49,6 +50,9 @@ public class ProfileManager : MonoBehaviour {
 	private bool saveEncryptedSave;
 	private byte[] cloudBytesSave;
 	private bool saveCloudBytesSave;
+	private string saveJson;
+	private string cloudSaveJson;
+	private readonly object saveLock = new object();
 	private bool bestScoreSubmittedToLeaderboard = true;
 
 	private void Awake() {
@@ -150,6 +154,7 @@ public class ProfileManager : MonoBehaviour {
 	}
 
 	private void Save(bool saveToCloud = true) {
+		saveJson = profileData.ToJSON();
 		new Thread(this.EncryptSave).Start();
 
 		if(saveToCloud) {
@@ -158,35 +163,42 @@ public class ProfileManager : MonoBehaviour {
 	}
 
 	private void EncryptSave() {
-		encryptedSave = AES.Encrypt(profileData.ToJSON(), PROFILE_SALT, null, null);
-		saveEncryptedSave = true;
+		lock(saveLock) {
+			encryptedSave = AES.Encrypt(saveJson, PROFILE_SALT, null, null);
+			saveEncryptedSave = true;
+		}
 	}
 
 	private void SaveToCloud() {
+		cloudSaveJson = profileData.ToJSON();
 		new Thread(this.EncryptCloudSave).Start();
 	}
 
 	private void EncryptCloudSave() {
-		string encodedSave = AES.Encrypt(profileData.ToJSON(), CLOUD_SAVE_SALT, null, null);
-		cloudBytesSave = ToBytes(encodedSave);
-		saveCloudBytesSave = true;
+		lock(saveLock) {
+			string encodedSave = AES.Encrypt(cloudSaveJson, CLOUD_SAVE_SALT, null, null);
+			cloudBytesSave = ToBytes(encodedSave);
+			saveCloudBytesSave = true;
+		}
 	}
 
 	private void Update() {
-		if(saveEncryptedSave) {
-			saveEncryptedSave = false;
+		lock(saveLock) {
+			if(saveEncryptedSave) {
+				saveEncryptedSave = false;
 		    
-		    string key = PROFILE;
+			    string key = PROFILE;
 
-		    PlayerPrefs.SetString(key, encryptedSave);
-			PlayerPrefs.Save();
-			encryptedSave = null;
+			    PlayerPrefs.SetString(key, encryptedSave);
+				PlayerPrefs.Save();
+				encryptedSave = null;
 
-	    } else if(saveCloudBytesSave) {
-	    	saveCloudBytesSave = false;
-	    	cloudSave.Save(cloudBytesSave);
-	    	cloudBytesSave = null;
-	    }
+		    } else if(saveCloudBytesSave) {
+		    	saveCloudBytesSave = false;
+		    	cloudSave.Save(cloudBytesSave);
+		    	cloudBytesSave = null;
+		    }
+		}
 	}
 
 	public RoundReport SubmitScore() {
@@ -259,16 +271,17 @@ public class ProfileManager : MonoBehaviour {
 		//UPDATE DAYS PLAYED IN ROW
 		DateTime now = System.DateTime.Now;
 		if(profileData.YesterdayGameDate.Length == 0) {
-			profileData.YesterdayGameDate = now.ToShortDateString();
+			profileData.YesterdayGameDate = now.ToString("d", CultureInfo.InvariantCulture);
 			profileData.SubsequentDaysPlayed = 1;
 		} else {
-			DateTime yesterday = DateTime.Parse(profileData.YesterdayGameDate);
+			// a date written in another format can't be read, and counts as long ago
+			DateTime.TryParse(profileData.YesterdayGameDate, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime yesterday);
 			int daysDiff = now.Subtract(yesterday).Days;
 			if(daysDiff == 1) {
-				profileData.YesterdayGameDate = now.ToShortDateString();
+				profileData.YesterdayGameDate = now.ToString("d", CultureInfo.InvariantCulture);
 				profileData.SubsequentDaysPlayed ++;
 			} else if(daysDiff > 1) {
-				profileData.YesterdayGameDate = now.ToShortDateString();
+				profileData.YesterdayGameDate = now.ToString("d", CultureInfo.InvariantCulture);
 				profileData.SubsequentDaysPlayed = 1;
 			}			
 		}

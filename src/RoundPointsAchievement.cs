@@ -15,6 +15,6 @@ public class RoundPointsAchievement: Achievement
 
 		Completed = true;
 
-		return 100.0f;
+		return 1.0f;
 	}
 }

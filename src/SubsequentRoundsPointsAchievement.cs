@@ -22,6 +22,6 @@ public class SubsequentRoundsPointsAchievement: Achievement
 
 		Completed = true;
 
-		return 100.0f;
+		return 1.0f;
 	}
 }

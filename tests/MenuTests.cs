@@ -105,6 +105,22 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void TheBackKeyGoesFromTheCreditsToTheOptionsAndOnToTheMainMenu()
+	{
+		Open("Options");
+		Tap("Credits");
+		Program.Wait(1f);
+
+		Program.Execute("back");
+		Program.Wait(1f);
+		Assert.True(Loaded("OptionsScene"));
+		Program.Execute("back");
+		Program.Wait(1f);
+		Assert.True(Loaded("MainMenuScene"));
+		Assert.False(Engine.QuitRequested);
+	}
+
+	[Fact]
 	public void TheSelectionBrowsesBuysAndPlaysWithTheChosenCharacter()
 	{
 		StartGame();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -167,6 +168,33 @@ public class RoundTests : GameTest
 		Assert.Equal(height + 10 * fireflies, int.Parse(Text("Score")));
 		Assert.Equal(height, Game.Profile.LastHeight);
 		Assert.Equal(height + 10 * fireflies, Game.Profile.ScoreHistory[0]);
+	}
+
+	[Fact]
+	public void ADateFormatChangeBetweenRoundsKeepsTheDaysPlayedCount()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("hu-HU");
+			StartRound();
+			Climb(2);
+			Fall();
+			Program.Wait(2f);
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			Tap("Restart");
+			Program.Wait(1f);
+			Climb(2);
+			Fall();
+			Program.Wait(2f);
+
+			Assert.Equal(1, Game.Profile.SubsequentDaysPlayed);
+			Assert.Equal(2, Game.Profile.GamesPlayedWithCharacter[0]);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 /// <summary>
@@ -56,6 +57,15 @@ public class RulesTests : GameTest
 
 		Game.Round.Height = 900;
 		Assert.Equal("Challenge C", provider.GetNextLevel(History("Reward A", "Normal D")).name);
+
+		Game.Round.Height = 0;
+		List<LevelInfo> rewards = provider.levelsList.rewardLevels;
+		provider.levelsList.rewardLevels = new List<LevelInfo> { Level("Reward A") };
+		Task<LevelInfo> onlyLevel = Task.Run(() => provider.GetNextLevel(History("Reward A", "Normal A", "Normal B", "Challenge A")));
+		bool found = onlyLevel.Wait(5000);
+		provider.levelsList.rewardLevels = rewards;
+		Assert.True(found, "no level found");
+		Assert.Equal("Reward A", onlyLevel.Result.name);
 	}
 
 	[Fact]

@@ -53,9 +53,13 @@ public class ServicesTests : GameTest
 		PlayGamesPlatform.Instance.SignOut();
 		Game.Social.LogIn(null);
 
-		PlayARound(24);
+		StartRound();
+		Game.Profile.AddFlowers(100);
+		Climb(24);
+		Fall();
 
 		Assert.True(Logged("Reported achievement: Total Height 1000"));
+		Assert.True(Logged("achievement achievement_total_flowers_100 at 100%"));
 		Assert.True(Game.Profile.BatsEncountered > 0);
 		Assert.True(Logged("Reported achievement: Bats 10"));
 		Assert.True(Logged("Got 1 achievement instances"));
