@@ -237,12 +237,11 @@ public class AdsManager : MonoBehaviour {
 		if((numAdsShowed == 0 && gamesWithoutAds >= showFirstAdInterval) ||
 			(numAdsShowed > 0 && gamesWithoutAds >= showNextAdInterval))
 		{
-			lastAdTime = Time.unscaledTime;
-			numAdsShowed ++;
-			gamesWithoutAds = 0;
-			
 			if(interstitial.IsLoaded())
 			{
+				lastAdTime = Time.unscaledTime;
+				numAdsShowed ++;
+				gamesWithoutAds = 0;
 				this.adClosedDelegate = adClosedDelegate;
 				interstitial.Show();
 				return true;

@@ -56,6 +56,7 @@ public class Prewarm : MonoBehaviour
         for(int i=0; i<particleSystems.Length; i++)
         {
             particleSystems[i].isAvailable = true;
+            particleSystems[i].gameObject.SetActive(false);
         }
     }
 }

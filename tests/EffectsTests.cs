@@ -89,9 +89,9 @@ public class EffectsTests : GameTest
 		PooledPartitionSystem[] clouds = Game.Factory.WaterfallBackCloudsPool.GetComponentsInChildren<PooledPartitionSystem>(true);
 		Assert.Equal(Game.Factory.WaterfallBackCloudsPool.startCount, clouds.Length);
 
-		Assert.All(clouds, c => Assert.True(c.gameObject.activeSelf));
 		Program.Wait(0.5f);
 		Assert.True(clouds.Count(c => c.isAvailable) >= clouds.Length - 1);
+		Assert.All(clouds, c => Assert.NotEqual(c.isAvailable, c.gameObject.activeSelf));
 	}
 
 	[Fact]

@@ -102,7 +102,7 @@ public static class LevelScene
 		Wind wind = Create<Wind>("Wind", level);
 		wind.transform.localPosition = new Vector3(0, height / 2, 0);
 		BoxCollider2D area = wind.GetComponent<BoxCollider2D>();
-		area.size = new Vector2(10, height / 2);
+		area.size = new Vector2(10, height);
 		area.isTrigger = true;
 		wind.forceDurations = new[] { new Wind.ForceDuration(0.5f, 3), new Wind.ForceDuration(-0.5f, 3) };
 		wind.dustParticles = WindParticles("Dust", wind.transform);
