@@ -163,8 +163,9 @@ public class ProfileManager : MonoBehaviour {
 	}
 
 	private void EncryptSave() {
+		string encrypted = AES.Encrypt(saveJson, PROFILE_SALT, null, null);
 		lock(saveLock) {
-			encryptedSave = AES.Encrypt(saveJson, PROFILE_SALT, null, null);
+			encryptedSave = encrypted;
 			saveEncryptedSave = true;
 		}
 	}
@@ -175,8 +176,8 @@ public class ProfileManager : MonoBehaviour {
 	}
 
 	private void EncryptCloudSave() {
+		string encodedSave = AES.Encrypt(cloudSaveJson, CLOUD_SAVE_SALT, null, null);
 		lock(saveLock) {
-			string encodedSave = AES.Encrypt(cloudSaveJson, CLOUD_SAVE_SALT, null, null);
 			cloudBytesSave = ToBytes(encodedSave);
 			saveCloudBytesSave = true;
 		}
