@@ -29,7 +29,7 @@ public abstract class GameTest : IDisposable
 
 	public void Dispose()
 	{
-		File.Delete(prefs);
+		if (File.Exists(prefs)) File.Delete(prefs);
 		Assert.Empty(Engine.Exceptions);
 	}
 
