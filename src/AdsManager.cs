@@ -114,6 +114,7 @@ public class AdsManager : MonoBehaviour {
 		{
 			interstitial.OnAdFailedToLoad -= OnAdmobAdFailedToLoad;
 			interstitial.OnAdClosed -= OnAdmobAdClosed;
+			interstitial.Destroy();
 		}
 		
 		// request ad for specified Ad Unit ID

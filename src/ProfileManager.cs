@@ -53,6 +53,7 @@ public class ProfileManager : MonoBehaviour {
 	private string saveJson;
 	private string cloudSaveJson;
 	private readonly object saveLock = new object();
+	private readonly object encryptLock = new object();
 	private bool bestScoreSubmittedToLeaderboard = true;
 
 	private void Awake() {
@@ -162,11 +163,14 @@ public class ProfileManager : MonoBehaviour {
 		}
 	}
 
+	// one encryption at a time, each of the latest json, so an older save never lands after a newer one
 	private void EncryptSave() {
-		string encrypted = AES.Encrypt(saveJson, PROFILE_SALT, null, null);
-		lock(saveLock) {
-			encryptedSave = encrypted;
-			saveEncryptedSave = true;
+		lock(encryptLock) {
+			string encrypted = AES.Encrypt(saveJson, PROFILE_SALT, null, null);
+			lock(saveLock) {
+				encryptedSave = encrypted;
+				saveEncryptedSave = true;
+			}
 		}
 	}
 
@@ -176,10 +180,12 @@ public class ProfileManager : MonoBehaviour {
 	}
 
 	private void EncryptCloudSave() {
-		string encodedSave = AES.Encrypt(cloudSaveJson, CLOUD_SAVE_SALT, null, null);
-		lock(saveLock) {
-			cloudBytesSave = ToBytes(encodedSave);
-			saveCloudBytesSave = true;
+		lock(encryptLock) {
+			string encodedSave = AES.Encrypt(cloudSaveJson, CLOUD_SAVE_SALT, null, null);
+			lock(saveLock) {
+				cloudBytesSave = ToBytes(encodedSave);
+				saveCloudBytesSave = true;
+			}
 		}
 	}
 
@@ -402,7 +408,9 @@ public class ProfileManager : MonoBehaviour {
 			return false;
 		}
 
-		AddFlowers(characters[index].cost.Value);
+		if(characters[index].cost.Value > 0) {
+			AddFlowers(characters[index].cost.Value);
+		}
 
 		characters[index].Available = false;
 		UpdateCharactersData();

@@ -22,7 +22,7 @@ public class Star : MonoBehaviour, IAttractable
 	public void Reset()
 	{
 		collected = false;
-		rb2D.velocity = Vector2.zero;
+		GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 	}
 
 	public void AttractionStarted(GameObject attractor)

@@ -21,6 +21,7 @@ public class TextFader : MonoBehaviour
 			fadeTween = null;
 		}
 
+		text = GetComponent<Text>();
 		text.color = text.color.SetA(1f);
 	}
 
