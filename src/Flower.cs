@@ -50,7 +50,7 @@ public class Flower : MonoBehaviour
 
 		if (showEffect)
 		{
-			PooledPartitionSystem effect = Game.Factory.FlowerCollectedEffectPool.Obtain();
+			PooledParticleSystem effect = Game.Factory.FlowerCollectedEffectPool.Obtain();
 			effect.transform.position = transform.position;
 			effect.gameObject.SetActive(true);
 			effect.ParticleSystem.Play();

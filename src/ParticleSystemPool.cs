@@ -1,8 +1,8 @@
 using UnityEngine;
 
-public class ParticleSystemPool: ObjectPool<PooledPartitionSystem>
+public class ParticleSystemPool: ObjectPool<PooledParticleSystem>
 {
-	protected override bool IsObjectAvailable(PooledPartitionSystem pooledObject)
+	protected override bool IsObjectAvailable(PooledParticleSystem pooledObject)
 	{
 		return pooledObject.isAvailable;
 	}

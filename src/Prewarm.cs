@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class Prewarm : MonoBehaviour 
 {
-    PooledPartitionSystem frontClouds;
-    PooledPartitionSystem backClouds;
+    PooledParticleSystem frontClouds;
+    PooledParticleSystem backClouds;
 
     private void Start()
     {
@@ -15,8 +15,8 @@ public class Prewarm : MonoBehaviour
     {
         WaitForSeconds wait = new WaitForSeconds(delay);
 
-        PooledPartitionSystem[] frontClouds = ObtainParticleSystems(Game.Factory.WaterfallFrontCloudsPool, Game.Factory.WaterfallFrontCloudsPool.startCount);
-        PooledPartitionSystem[] backClouds = ObtainParticleSystems(Game.Factory.WaterfallBackCloudsPool, Game.Factory.WaterfallBackCloudsPool.startCount);
+        PooledParticleSystem[] frontClouds = ObtainParticleSystems(Game.Factory.WaterfallFrontCloudsPool, Game.Factory.WaterfallFrontCloudsPool.startCount);
+        PooledParticleSystem[] backClouds = ObtainParticleSystems(Game.Factory.WaterfallBackCloudsPool, Game.Factory.WaterfallBackCloudsPool.startCount);
 
         yield return wait;
         PositionParticleSystems(frontClouds);
@@ -29,12 +29,12 @@ public class Prewarm : MonoBehaviour
         yield return wait;
     }
 
-    PooledPartitionSystem[] ObtainParticleSystems(ParticleSystemPool pool, int count)
+    PooledParticleSystem[] ObtainParticleSystems(ParticleSystemPool pool, int count)
     {
-        PooledPartitionSystem[] result = new PooledPartitionSystem[count];
+        PooledParticleSystem[] result = new PooledParticleSystem[count];
         for(int i=0; i<count; i++)
         {
-            PooledPartitionSystem particleSystem = pool.Obtain();
+            PooledParticleSystem particleSystem = pool.Obtain();
             particleSystem.transform.position = Vector3.zero;
             particleSystem.gameObject.SetActive(true);
             particleSystem.isAvailable = false;
@@ -43,7 +43,7 @@ public class Prewarm : MonoBehaviour
         return result;
     }
 
-    void PositionParticleSystems(PooledPartitionSystem[] particleSystems)
+    void PositionParticleSystems(PooledParticleSystem[] particleSystems)
     {
         for(int i=0; i<particleSystems.Length; i++)
         {
@@ -51,7 +51,7 @@ public class Prewarm : MonoBehaviour
         }
     }
 
-    void ReturnParticleSystems(PooledPartitionSystem[] particleSystems)
+    void ReturnParticleSystems(PooledParticleSystem[] particleSystems)
     {
         for(int i=0; i<particleSystems.Length; i++)
         {

@@ -40,7 +40,7 @@ public class Star : MonoBehaviour, IAttractable
 
 		Game.Controller.CollectStars(1);
 
-		PooledPartitionSystem effect = Game.Factory.StarCollectedEffectPool.Obtain();
+		PooledParticleSystem effect = Game.Factory.StarCollectedEffectPool.Obtain();
 		effect.transform.position = transform.position;
 		effect.gameObject.SetActive(true);
 		effect.ParticleSystem.Play();

@@ -14,8 +14,8 @@ public class Waterfall: MonoBehaviour
 	private Transform backCloudsPosition;
 
 
-	private PooledPartitionSystem frontClouds;
-	private PooledPartitionSystem backClouds;
+	private PooledParticleSystem frontClouds;
+	private PooledParticleSystem backClouds;
 
 	
 	private void Start()

@@ -70,8 +70,8 @@ public class EffectsTests : GameTest
 		StartRound();
 		Waterfall waterfall = Find<Waterfall>();
 		Program.Wait(0.5f);
-		PooledPartitionSystem[] clouds = Game.Factory.WaterfallFrontCloudsPool.GetComponentsInChildren<PooledPartitionSystem>(true);
-		PooledPartitionSystem taken = clouds.Single(c => !c.isAvailable);
+		PooledParticleSystem[] clouds = Game.Factory.WaterfallFrontCloudsPool.GetComponentsInChildren<PooledParticleSystem>(true);
+		PooledParticleSystem taken = clouds.Single(c => !c.isAvailable);
 		Assert.True(taken.gameObject.activeSelf);
 
 		waterfall.gameObject.SetActive(false);
@@ -86,7 +86,7 @@ public class EffectsTests : GameTest
 		StartRound();
 		Prewarm prewarm = Find<Prewarm>();
 		Assert.NotNull(prewarm);
-		PooledPartitionSystem[] clouds = Game.Factory.WaterfallBackCloudsPool.GetComponentsInChildren<PooledPartitionSystem>(true);
+		PooledParticleSystem[] clouds = Game.Factory.WaterfallBackCloudsPool.GetComponentsInChildren<PooledParticleSystem>(true);
 		Assert.Equal(Game.Factory.WaterfallBackCloudsPool.startCount, clouds.Length);
 
 		Program.Wait(0.5f);

@@ -112,10 +112,10 @@ public static class GamePrefab
 			.Set("starPool", Pool<StarPool, Star>("StarPool", factory, StarPrefab(), 10))
 			.Set("flowerPool", Pool<FlowerPool, Flower>("FlowerPool", factory, LevelFlower(), 5))
 			.Set("jumpIndicatorPool", Pool<JumpIndicatorPool, JumpIndicator>("JumpIndicatorPool", factory, JumpIndicator(), 3))
-			.Set("waterfallFrontCloudsPool", Pool<ParticleSystemPool, PooledPartitionSystem>("WaterfallFrontCloudsPool", factory, Effect("Front Clouds"), 3))
-			.Set("waterfallBackCloudsPool", Pool<ParticleSystemPool, PooledPartitionSystem>("WaterfallBackCloudsPool", factory, Effect("Back Clouds"), 3))
-			.Set("starCollectedEffectPool", Pool<ParticleSystemPool, PooledPartitionSystem>("StarCollectedEffectPool", factory, Effect("Star Collected"), 2))
-			.Set("flowerCollectedEffectPool", Pool<ParticleSystemPool, PooledPartitionSystem>("FlowerCollectedEffectPool", factory, Effect("Flower Collected"), 2));
+			.Set("waterfallFrontCloudsPool", Pool<ParticleSystemPool, PooledParticleSystem>("WaterfallFrontCloudsPool", factory, Effect("Front Clouds"), 3))
+			.Set("waterfallBackCloudsPool", Pool<ParticleSystemPool, PooledParticleSystem>("WaterfallBackCloudsPool", factory, Effect("Back Clouds"), 3))
+			.Set("starCollectedEffectPool", Pool<ParticleSystemPool, PooledParticleSystem>("StarCollectedEffectPool", factory, Effect("Star Collected"), 2))
+			.Set("flowerCollectedEffectPool", Pool<ParticleSystemPool, PooledParticleSystem>("FlowerCollectedEffectPool", factory, Effect("Flower Collected"), 2));
 	}
 
 	private static P Pool<P, T>(string name, Transform factory, GameObject pooled, int startCount) where P : ObjectPool<T> where T : Component
@@ -155,7 +155,7 @@ public static class GamePrefab
 
 	private static GameObject Effect(string name)
 	{
-		return Cached(name, go => go.AddComponent<PooledPartitionSystem>());
+		return Cached(name, go => go.AddComponent<PooledParticleSystem>());
 	}
 
 	private static GameObject Line(string name)

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [RequireComponent(typeof(ParticleSystem))]
-public class PooledPartitionSystem: MonoBehaviour
+public class PooledParticleSystem: MonoBehaviour
 {
 	public bool isAvailable = true;
 
