@@ -42,7 +42,7 @@ public class MainMenu : CurtainMenu
         InvokeDelayed(6.0f, BloomFlower, false);
         InvokeDelayed(1.0f, PlayWaterfallSound, true);
         MessageKit<InputActionType>.addObserver(MessageType.InputAction, InputActionHandler);
-        MessageKit<bool>.addObserver(MessageType.SoundEnabledCanged, SoundEnabledChangedHandler);
+        MessageKit<bool>.addObserver(MessageType.SoundEnabledChanged, SoundEnabledChangedHandler);
     }
 
     private void PlayWaterfallSound()
@@ -78,7 +78,7 @@ public class MainMenu : CurtainMenu
     {
         MessageKit<InputActionType>.removeObserver(MessageType.InputAction, InputActionHandler);
         MessageKit.removeObserver(MessageType.ApplicationReady, ApplicationReadyHandler);
-        MessageKit<bool>.removeObserver(MessageType.SoundEnabledCanged, SoundEnabledChangedHandler);
+        MessageKit<bool>.removeObserver(MessageType.SoundEnabledChanged, SoundEnabledChangedHandler);
     }
 
     private void UpdateUI()

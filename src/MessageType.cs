@@ -12,8 +12,8 @@ public static class MessageType {
 	public const int PlayerOnTheFloor = 8;
 	public const int PlayerLeftTheFloor = 9;
 	public const int PlayerRevived = 10;
-	public const int SoundEnabledCanged = 11;
-	public const int MusicEnabledCanged = 12;
+	public const int SoundEnabledChanged = 11;
+	public const int MusicEnabledChanged = 12;
 	public const int CharacterSelected = 13;
 	public const int LoggedInChanged = 14;
 	public const int TutorialPlayedChanged = 15;

@@ -66,7 +66,7 @@ public class Settings : MonoBehaviour {
 		get { return soundEnabled; }
 		set {
 		    soundEnabled = value;
-		    MessageKit<bool>.post(MessageType.SoundEnabledCanged, soundEnabled);
+		    MessageKit<bool>.post(MessageType.SoundEnabledChanged, soundEnabled);
 			PlayerPrefs.SetInt(SOUND_ENABLED, soundEnabled ? 1 : 0);
 			PlayerPrefs.Save();
 		}
@@ -76,7 +76,7 @@ public class Settings : MonoBehaviour {
 		get { return musicEnabled; }
 		set {
 			musicEnabled = value;
-		    MessageKit<bool>.post(MessageType.MusicEnabledCanged, musicEnabled);
+		    MessageKit<bool>.post(MessageType.MusicEnabledChanged, musicEnabled);
 			PlayerPrefs.SetInt(MUSIC_ENABLED, musicEnabled ? 1 : 0);
 			PlayerPrefs.Save();
 		}

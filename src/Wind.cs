@@ -43,12 +43,12 @@ public class Wind: MonoBehaviour
 		dustParticles.gameObject.SetActive(false);
 		leafParticles.gameObject.SetActive(false);
 
-		MessageKit<bool>.addObserver(MessageType.SoundEnabledCanged, SoundEnabledChangedHandler);
+		MessageKit<bool>.addObserver(MessageType.SoundEnabledChanged, SoundEnabledChangedHandler);
 	}
 
 	private void OnDestroy()
 	{
-		MessageKit<bool>.removeObserver(MessageType.SoundEnabledCanged, SoundEnabledChangedHandler);
+		MessageKit<bool>.removeObserver(MessageType.SoundEnabledChanged, SoundEnabledChangedHandler);
 	}
 
 	private void SoundEnabledChangedHandler(bool soundEnabled)
