@@ -355,7 +355,7 @@ public class ProfileData
     public int AllTimeJumps { get { return allTimeJumps; } set { allTimeJumps.Value = value; } }
     public int BatsEncountered { get { return batsEncountered; } set { batsEncountered.Value = value; } }
     public bool PowerUpsTutorialPlayed { get { return powerUpsTutorialPlayed; } set { powerUpsTutorialPlayed.Value = value; } }
-    public bool[] AvailableCharactes
+    public bool[] AvailableCharacters
     {
         get
         {

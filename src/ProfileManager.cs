@@ -140,7 +140,7 @@ public class ProfileManager : MonoBehaviour {
 	}
 
 	private void UpdateCharacters() {
-		bool[] data = profileData.AvailableCharactes;
+		bool[] data = profileData.AvailableCharacters;
 		for(int i = 0; i < characters.Count; i++) {
 			characters[i].Available = data[i];
 		}
@@ -151,7 +151,7 @@ public class ProfileManager : MonoBehaviour {
 		for(int i = 0; i < characters.Count; i++) {
 			data[i] = characters[i].Available;
 		}
-		profileData.AvailableCharactes = data;
+		profileData.AvailableCharacters = data;
 	}
 
 	private void Save(bool saveToCloud = true) {

@@ -9,7 +9,7 @@ public class ProfileDataTests : GameTest
 		profile.AllTimeFlowers = allTimeFlowers;
 		profile.GamesPlayed = games;
 		profile.BestScore = bestScore;
-		profile.AvailableCharactes = new[] { true, secondCharacter, false, false };
+		profile.AvailableCharacters = new[] { true, secondCharacter, false, false };
 		profile.AddScoreToHistory(bestScore);
 		profile.AddGamePlayedWithCharacter(1);
 		return profile;
@@ -30,7 +30,7 @@ public class ProfileDataTests : GameTest
 
 		Assert.Equal(profile.ToJSON(), copy.ToJSON());
 		Assert.Equal(42, copy.Flowers);
-		Assert.Equal(new[] { true, true, false, false }, copy.AvailableCharactes);
+		Assert.Equal(new[] { true, true, false, false }, copy.AvailableCharacters);
 		Assert.Equal(1234, copy.ScoreHistory[0]);
 		Assert.Equal("12/10/2026", copy.YesterdayGameDate);
 		Assert.True(copy.AdsRemoved);
@@ -50,7 +50,7 @@ public class ProfileDataTests : GameTest
 		Assert.Equal(30, local.AllTimeStars);
 		Assert.Equal(80, local.Flowers);
 		Assert.Equal(250, local.AllTimeFlowers);
-		Assert.Equal(new[] { true, true, false, false }, local.AvailableCharactes);
+		Assert.Equal(new[] { true, true, false, false }, local.AvailableCharacters);
 		Assert.Equal(9, local.GamesPlayed);
 		Assert.Equal(500, local.ScoreHistory[0]);
 

@@ -84,7 +84,7 @@ public class ServicesTests : GameTest
 	public void ACloudSaveJoinsIntoAFreshProfileAfterSignInAndARicherLocalOneIsSavedBack()
 	{
 		var cloud = new ProfileData(4) { Flowers = 400, AllTimeFlowers = 500, GamesPlayed = 1, BestHeight = 77 };
-		cloud.AvailableCharactes = new[] { true, false, true, false };
+		cloud.AvailableCharacters = new[] { true, false, true, false };
 		WriteCloud(cloud);
 		PlayARound(4);
 		Tap("Restart");
