@@ -13,7 +13,7 @@ public class BackgroundSwitcher : MonoBehaviour
 		SetBackgroundColor(characterIndex);
 	}
 
-	public void SwitchBackbroundColor(int characterIndex)
+	public void SwitchBackgroundColor(int characterIndex)
 	{
 		SetBackgroundColor(characterIndex);
 	}

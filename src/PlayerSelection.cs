@@ -205,7 +205,7 @@ public class PlayerSelection : CurtainMenu
 
         UpdateUI();
 
-        backgroundSwitcher.SwitchBackbroundColor(selectedCharacter);
+        backgroundSwitcher.SwitchBackgroundColor(selectedCharacter);
 
         characterAnimations[selectedCharacter].transform.SetParent(otherCharacterContainer, false);
         characterAnimations[selectedCharacter].GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
