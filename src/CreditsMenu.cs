@@ -38,7 +38,7 @@ public class CreditsMenu : CurtainMenu
 		}
 	}
 
-	private void NavigateToFaceboook()
+	private void NavigateToFacebook()
 	{
 		Application.OpenURL("https://www.facebook.com/CyleVel");
 	}
@@ -61,7 +61,7 @@ public class CreditsMenu : CurtainMenu
 		if (animating) return;
 
 		Game.Audio.PlayButtonClick();
-		InvokeDelayed(0.35f, NavigateToFaceboook, true);
+		InvokeDelayed(0.35f, NavigateToFacebook, true);
 	}
 
 	public void OnTwitter()
