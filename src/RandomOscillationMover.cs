@@ -33,7 +33,7 @@ public class RandomOscillationMover: MonoBehaviour
 			tween = null;
 		}
 
-		var destination = startPosition + VectorUtils.CylindrycalCoordinate(distance.GetRandom(), Random.Range(0, Mathf.PI * 2), 0);
+		var destination = startPosition + VectorUtils.CylindricalCoordinate(distance.GetRandom(), Random.Range(0, Mathf.PI * 2), 0);
 		var time = Vector3.Distance(destination, transform.localPosition) / speed.GetRandom();
 
 		tween = transform.DOLocalMove(destination, time).SetDelay(delay.GetRandom()).SetEase(ease).OnComplete(MoveComplete);

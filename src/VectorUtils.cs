@@ -63,7 +63,7 @@ public static class VectorUtils
 	/// <summary>
 	/// A point given by its distance from the axis, its angle round it (radians) and its height
 	/// </summary>
-	public static Vector3 CylindrycalCoordinate(float distance, float angle, float z)
+	public static Vector3 CylindricalCoordinate(float distance, float angle, float z)
 	{
 		return new Vector3(distance * Mathf.Cos(angle), distance * Mathf.Sin(angle), z);
 	}
