@@ -145,12 +145,12 @@ public class PlayerSelection : CurtainMenu
         backgroundSwitcher.InitBackgroundColor(selectedCharacter);
     }
 
-    private void InputActionHandler(InputActionType actinType)
+    private void InputActionHandler(InputActionType actionType)
     {
         if (animating)
             return;
 
-        if (actinType == InputActionType.Exit)
+        if (actionType == InputActionType.Exit)
         {
             Game.Audio.PlayButtonClick();
             OnMainMenu();
