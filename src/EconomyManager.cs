@@ -201,12 +201,12 @@ public class EconomyManager : MonoBehaviour {
 
 	[ContextMenu("Remove ALL Flowers")]
 	private void RemoveAllFlowersFromEditor() {
-		ProfileManager promanager = FindObjectOfType<ProfileManager>();
-		promanager.RemoveFlowers(promanager.Flowers);
+		ProfileManager profileManager = FindObjectOfType<ProfileManager>();
+		profileManager.RemoveFlowers(profileManager.Flowers);
 	}
 
 	private void AddFlowersFromEditor(int amount) {
-		ProfileManager promanager = FindObjectOfType<ProfileManager>();
-		promanager.AddFlowers(amount);
+		ProfileManager profileManager = FindObjectOfType<ProfileManager>();
+		profileManager.AddFlowers(amount);
 	}
 }
