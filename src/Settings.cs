@@ -112,17 +112,17 @@ public class Settings : MonoBehaviour {
 	}
 
 	[ContextMenu("Select Sarna")]
-	public void SelctSarna() {
+	public void SelectSarna() {
 		SelectedCharacter = 0;
 	}
 
 	[ContextMenu("Select Kruk")]
-	public void SelctKruk() {
+	public void SelectKruk() {
 		SelectedCharacter = 1;
 	}
 
 	[ContextMenu("Select Tur")]
-	public void SelctTur() {
+	public void SelectTur() {
 		SelectedCharacter = 2;
 	}
 }
