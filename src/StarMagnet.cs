@@ -9,7 +9,7 @@ public class StarMagnet: MonoBehaviour
 	private float force = 1.0f;
 
 	[SerializeField, Range(0, 1)]
-	private float velocityDumping = 0.5f;
+	private float velocityDamping = 0.5f;
 
 
 	private bool active;
@@ -46,7 +46,7 @@ public class StarMagnet: MonoBehaviour
 		Vector2 offset = ((Vector2) transform.position - attractable.Rigidbody2D.position);
 		float magnitude = offset.magnitude;
 
-		attractable.Rigidbody2D.velocity = attractable.Rigidbody2D.velocity * (1 - velocityDumping) + offset.normalized * force / magnitude;
+		attractable.Rigidbody2D.velocity = attractable.Rigidbody2D.velocity * (1 - velocityDamping) + offset.normalized * force / magnitude;
 	}
 	
 	
