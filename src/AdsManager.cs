@@ -209,7 +209,7 @@ public class AdsManager : MonoBehaviour {
 	{
 	}
 	
-	public bool CanShowAd(AdClosed adClosedDelegate)
+	public bool TryShowAd(AdClosed adClosedDelegate)
 	{
 		if(Game.Profile.AdsRemoved)
 		{

@@ -78,7 +78,7 @@ public class EndGameMenu : Menu
 
 		animating = true;
 
-		if (!Game.Ads.CanShowAd(() => Game.Controller.RestartGame()))
+		if (!Game.Ads.TryShowAd(() => Game.Controller.RestartGame()))
 		{
 			Game.Controller.RestartGame();
 		}
@@ -92,7 +92,7 @@ public class EndGameMenu : Menu
 
 		animating = true;
 
-		if (!Game.Ads.CanShowAd(() => Game.Navigation.ExitGameToMenu()))
+		if (!Game.Ads.TryShowAd(() => Game.Navigation.ExitGameToMenu()))
 		{
 			Game.Navigation.ExitGameToMenu();
 		}

@@ -43,7 +43,7 @@ public class PauseMenu : Menu
         Game.Audio.PlayButtonClick();
         animating = true;
 
-        if (!Game.Ads.CanShowAd(delegate ()
+        if (!Game.Ads.TryShowAd(delegate ()
         {
             Game.Navigation.ExitGameToMenu();
         }))

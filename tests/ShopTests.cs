@@ -96,7 +96,7 @@ public class ShopTests : GameTest
 		Program.Wait(110f);
 
 		Assert.True(Game.Profile.AdsRemoved);
-		Assert.False(Game.Ads.CanShowAd(null));
+		Assert.False(Game.Ads.TryShowAd(null));
 	}
 
 	[Fact]
