@@ -25,7 +25,7 @@ public class EffectsManager : MonoBehaviour {
 		if (delay <= 0)
 			return;
 
-        Game.Level.CanActivateLevel();
+        Game.Level.AllowLevelActivation();
         
 		freezeDelay = delay;
 		freezeStartTime = Time.unscaledTime;

@@ -80,7 +80,7 @@ public class GameController : MonoBehaviour {
 	/// </summary>
 	public void PauseGame() {
         Game.Audio.SetPausedSound();
-        Game.Level.CanActivateLevel();
+        Game.Level.AllowLevelActivation();
         
 		Time.timeScale = 0f;
 
@@ -117,7 +117,7 @@ public class GameController : MonoBehaviour {
 	/// Убийство игрока
 	/// </summary>
 	public void KillPlayer() {
-        Game.Level.CanActivateLevel();
+        Game.Level.AllowLevelActivation();
 
 		if (Game.State != GameState.Running)
 			return;
@@ -153,7 +153,7 @@ public class GameController : MonoBehaviour {
     }
     
     public void Revive() {
-        Game.Level.CanActivateLevel();
+        Game.Level.AllowLevelActivation();
 
         if (Game.State != GameState.Killed)
             return;
@@ -187,7 +187,7 @@ public class GameController : MonoBehaviour {
 	/// Завершение игры
 	/// </summary>
 	public void EndGame() {
-        Game.Level.CanActivateLevel();
+        Game.Level.AllowLevelActivation();
         
 		if (Game.State != GameState.Running && Game.State != GameState.Killed)
 			return;

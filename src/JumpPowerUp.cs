@@ -57,7 +57,7 @@ public class JumpPowerUp : MonoBehaviour
 			return;
 		}
 
-		Game.Level.CanActivateLevel();
+		Game.Level.AllowLevelActivation();
 
 		if (rb2D.position.y >= targetY || Game.State != GameState.Running)
 		{

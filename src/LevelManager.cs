@@ -107,7 +107,7 @@ public class LevelManager : MonoBehaviour
         }
     }
 
-    public void CanActivateLevel()
+    public void AllowLevelActivation()
     {
         if (loadOperation == null)
             return;

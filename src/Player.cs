@@ -74,7 +74,7 @@ public class Player : PlayerBase
 		{
 			onTheFloor = true;
 			MessageKit.post(MessageType.PlayerOnTheFloor);
-			Game.Level.CanActivateLevel();
+			Game.Level.AllowLevelActivation();
 		}
 	}
 
