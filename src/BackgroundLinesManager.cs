@@ -89,7 +89,7 @@ public class BackgroundLinesManager : MonoBehaviour
 		
 		previousIndex = index;
 		
-		BackgroundLines newLine = ((GameObject)Instantiate(backgroundLines[index])).GetComponent<BackgroundLines>();
+		BackgroundLines newLine = Instantiate(backgroundLines[index]).GetComponent<BackgroundLines>();
 		
 		float linePosition = currentLines.Count == 0 ? 0 : currentLines[currentLines.Count - 1].EndPosition;
 		

@@ -37,7 +37,7 @@ public class EconomyManager : MonoBehaviour {
         if (Game.Round.PowerJumpUsed && height < expectedPowerJumpHeight)
             return 0;
         
-        float diff =  Mathf.Clamp(expectedFlowers - (int) Game.Round.FlowersShowed, 0f, 1f);
+        float diff =  Mathf.Clamp(expectedFlowers - Game.Round.FlowersShowed, 0f, 1f);
         
         int result = 0;
         while (diff > 1) {

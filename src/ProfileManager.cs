@@ -219,7 +219,7 @@ public class ProfileManager : MonoBehaviour {
 			isBestFlowers = Game.Round.FlowersCollected > profileData.BestFlowers,
 			flowers = Game.Round.FlowersCollected,
 			characterIndex = Game.Settings.SelectedCharacter,
-			batsEncountered = (int)Game.Round.BatsEncountered,
+			batsEncountered = Game.Round.BatsEncountered,
 			revived = Game.Round.PlayerRevived,
 			magnetUsed = Game.Round.MagnetUsed,
 			powerJumpUsed = Game.Round.PowerJumpUsed,

@@ -99,11 +99,11 @@ public class Round : MonoBehaviour {
 	}
 
 	public int StarsCollected {
-		get { return (int)starsCollected; }
+		get { return starsCollected; }
 	}
 
 	public int FlowersCollected {
-		get { return (int)flowersCollected; }
+		get { return flowersCollected; }
 	}
 
 	public SaltedInt FlowersShowed {
@@ -111,17 +111,17 @@ public class Round : MonoBehaviour {
 	}
 
 	public float Height {
-		get { return (float)height; }
+		get { return height; }
 		set {
 			height.Value = value;
-			HeightRounded = Mathf.FloorToInt((float)height);
+			HeightRounded = Mathf.FloorToInt(height);
 		}
 	}
 
 	public int HeightRounded {
-		get { return (int)heightRounded; }
+		get { return heightRounded; }
 		private set {
-			if((int)heightRounded == value) {
+			if(heightRounded == value) {
 				return;
 			}
 
