@@ -92,9 +92,7 @@ public class AdsManager : MonoBehaviour {
 	// Loads Ad via Admob network
 	void LoadAdmobRewardedAd()
 	{
-		string adId = null;
-		
-		adId = androidAdMobRewardedId;
+		string adId = androidAdMobRewardedId;
 		
 		if (adId == null) return;
 		
@@ -120,9 +118,7 @@ public class AdsManager : MonoBehaviour {
 		// request ad for specified Ad Unit ID
 		AdRequest request = new AdRequest.Builder().Build();
 		
-		string adId = null;
-		
-		adId = androidAdMobId;
+		string adId = androidAdMobId;
 
 		// create new interstitial
 		interstitial = new InterstitialAd(adId);

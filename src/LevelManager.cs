@@ -168,8 +168,6 @@ public class LevelManager : MonoBehaviour
 
     public void RegisterLevel(Level level)
     {
-        float previousTime = Time.time;
-
         Vector3 position = Vector3.zero;
         if (levels.Count > 0)
         {

@@ -70,8 +70,7 @@ public class LevelsProvider : MonoBehaviour
 		if(possibleLevels.Any() == false)
 			return lastLevelOfType;
 
-		LevelInfo result = possibleLevels[Random.Range(0, possibleLevels.Count)];
-		return result;
+		return possibleLevels[Random.Range(0, possibleLevels.Count)];
 	}
 
 	void CalculatePossibleLevels(List<LevelInfo> possibleLevels, List<LevelInfo> fromLevels, LevelInfo lastLevel, int minDifficulty, int maxDifficulty)

@@ -38,7 +38,6 @@ public class PlayerCharacterInfo : ScriptableObject
 
 	public void LoadParams(int index, GameObject playerGameObject)
 	{
-		Player player = playerGameObject.GetComponent<Player>();
 		Rigidbody2D rigidbody = playerGameObject.GetComponent<Rigidbody2D>();
 		PlayerMovement movement = playerGameObject.GetComponent<PlayerMovement>();
 
@@ -60,7 +59,6 @@ public class PlayerCharacterInfo : ScriptableObject
 
 	public void UpdateParams(int index, GameObject playerGameObject)
 	{
-		Player player = playerGameObject.GetComponent<Player>();
 		Rigidbody2D rigidbody = playerGameObject.GetComponent<Rigidbody2D>();
 		PlayerMovement movement = playerGameObject.GetComponent<PlayerMovement>();
 

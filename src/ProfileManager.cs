@@ -81,15 +81,13 @@ public class ProfileManager : MonoBehaviour {
 	}
 
 	private void Load() {
-		string key = PROFILE;
-
-		if(!PlayerPrefs.HasKey(key)) {
+		if(!PlayerPrefs.HasKey(PROFILE)) {
 			UpdateCharacters();
 			loaded = true;
 			return;
 		}
 
-		string save = PlayerPrefs.GetString(key);
+		string save = PlayerPrefs.GetString(PROFILE);
 		string save2 = AES.Decrypt(save, PROFILE_SALT, null, null);
 		profileData.FromJSON(save2);
 		UpdateCharacters();
@@ -194,9 +192,7 @@ public class ProfileManager : MonoBehaviour {
 			if(saveEncryptedSave) {
 				saveEncryptedSave = false;
 		    
-			    string key = PROFILE;
-
-			    PlayerPrefs.SetString(key, encryptedSave);
+			    PlayerPrefs.SetString(PROFILE, encryptedSave);
 				PlayerPrefs.Save();
 				encryptedSave = null;
 

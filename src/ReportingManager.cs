@@ -58,7 +58,6 @@ public class ReportingManager : MonoBehaviour {
 		}
 
 		Player player = Game.Player;
-		Vector3 position = player.transform.position;
 		Vector3 jumpPosition = player.Movement.LastJumpPosition;
 
 		int levelIndex = Game.Level.GetLevelIndex(jumpPosition.y);
@@ -110,9 +109,7 @@ public class ReportingManager : MonoBehaviour {
 	}
 
 	public void ReportCharacterBought(int characterId) {
-		Dictionary<string, object> options;
-
-		options = new Dictionary<string, object>();
+		Dictionary<string, object> options = new Dictionary<string, object>();
 		options.Add(CHARACTER_ID, characterId); 
 
 		Analytics.CustomEvent(CHARACTER_BOUGHT, options);

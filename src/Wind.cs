@@ -116,8 +116,7 @@ public class Wind: MonoBehaviour
 	public void Reflect()
 	{
 		AreaEffector2D areaEffector2D = GetComponent<AreaEffector2D>();
-		float originalForceAngle = areaEffector2D.forceAngle;
-		areaEffector2D.forceAngle = 180 - originalForceAngle;
+		areaEffector2D.forceAngle = 180 - areaEffector2D.forceAngle;
 	}
 
 	private void SetForce(float force)
