@@ -115,15 +115,15 @@ public class LevelsProvider : MonoBehaviour
 		
 		if(lastLevelType == LevelInfo.Type.Challenge)	
 		{
-			int numNormalLevels = CalculateNumChallengeLevels(difficulty);
-			if(numNormalLevels == 1) 
+			int numChallengeLevels = CalculateNumChallengeLevels(difficulty);
+			if(numChallengeLevels == 1) 
 			{
 				return LevelInfo.Type.Reward;
 			}
 			
-			for(int i=0; i<(numNormalLevels-1); i++) 
+			for(int i=0; i<(numChallengeLevels-1); i++) 
 			{	
-				if(levelsHistory[levelsHistory.Count-numNormalLevels+i].type != LevelInfo.Type.Challenge)
+				if(levelsHistory[levelsHistory.Count-numChallengeLevels+i].type != LevelInfo.Type.Challenge)
 					return LevelInfo.Type.Challenge;
 			}
 			return LevelInfo.Type.Reward;

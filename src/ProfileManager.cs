@@ -88,8 +88,8 @@ public class ProfileManager : MonoBehaviour {
 		}
 
 		string save = PlayerPrefs.GetString(PROFILE);
-		string save2 = AES.Decrypt(save, PROFILE_SALT, null, null);
-		profileData.FromJSON(save2);
+		string json = AES.Decrypt(save, PROFILE_SALT, null, null);
+		profileData.FromJSON(json);
 		UpdateCharacters();
 		loaded = true;
 
@@ -114,10 +114,10 @@ public class ProfileManager : MonoBehaviour {
 
 
 		string save = FromBytes(data);
-		string save2 = AES.Decrypt(save, CLOUD_SAVE_SALT, null, null);
+		string json = AES.Decrypt(save, CLOUD_SAVE_SALT, null, null);
 
 		ProfileData otherProfileData = new ProfileData(characters.Count);
-		otherProfileData.FromJSON(save2);
+		otherProfileData.FromJSON(json);
 
 		long numGames = profileData.GamesPlayed;
 
